@@ -46,18 +46,17 @@ public class CircleRenderer : MonoBehaviour
 
 		for(int i = 1; i <= vertex - 1; i++)
 		{
-			// Integer division: 360 / 99 is 3, so steps are 3 degrees and the 99 points cover 297
-			// degrees, not a full turn.
-			points.Add(new Vector3(diameter * Mathf.Sin(i * 360 / (vertex - 1) * Mathf.Deg2Rad), 
+			// Float division: steps of 360 / 99 degrees, so the 99 points end on a full turn.
+			points.Add(new Vector3(diameter * Mathf.Sin(i * 360f / (vertex - 1) * Mathf.Deg2Rad), 
 			                       		  0,
-			                       diameter * Mathf.Cos(i * 360 / (vertex - 1) * Mathf.Deg2Rad)));
+			                       diameter * Mathf.Cos(i * 360f / (vertex - 1) * Mathf.Deg2Rad)));
 		}
 
 		// The 100th point repeats the first (i = 1) so the line closes on itself; the count must
 		// stay equal to vertex for SetPosition.
-		points.Add(new Vector3(diameter * Mathf.Sin(360 / (vertex - 1) * Mathf.Deg2Rad), 
+		points.Add(new Vector3(diameter * Mathf.Sin(360f / (vertex - 1) * Mathf.Deg2Rad), 
 		                       0,
-		                       diameter * Mathf.Cos(360 / (vertex - 1) * Mathf.Deg2Rad)));
+		                       diameter * Mathf.Cos(360f / (vertex - 1) * Mathf.Deg2Rad)));
 	}
 	
 	// -----------------------------------

@@ -84,6 +84,17 @@ public class LightrayController : MonoBehaviour, IPausable
         isPaused = false;
     }
 
+    // Received from DayNightManager's broadcasts: only the rays of the current hour are drawn.
+    public void enableLightRay()
+    {
+        GetComponent<SpriteRenderer>().enabled = true;
+    }
+
+    public void disableLightRay()
+    {
+        GetComponent<SpriteRenderer>().enabled = false;
+    }
+
     public void RegisterToPauseManager()
     {
         PauseManager.instance.RegisterPausable(this);

@@ -7,7 +7,7 @@ using UnityEngine;
 public class ToggleColorController : MonoBehaviour {
 
 	public Mesh orbMesh;
-	private MeshColour orbToggleColor;
+	private UniformVertexColor orbToggleColor;
 	
 	private Color redOrbColor;
 	private Color redOrbTransparentColor;
@@ -24,7 +24,7 @@ public class ToggleColorController : MonoBehaviour {
 		
 		GetComponent<MeshFilter>().mesh = orbMesh;
 
-		orbToggleColor = GetComponent<MeshColour>();
+		orbToggleColor = GetComponent<UniformVertexColor>();
 
 		// Each pair shares RGB; the transparent copy then gets alpha 0.
 		redOrbColor = redOrbTransparentColor = new Color(0.6f,0.2f,0.2f,1f);
@@ -32,7 +32,7 @@ public class ToggleColorController : MonoBehaviour {
 		blueOrbColor = blueOrbTransparentColor = new Color(0.2f,0.43f,0.71f,1f);
 		blueOrbTransparentColor.a = 0;
 		
-		orbToggleColor.ChangeColor(blueOrbTransparentColor);
+		orbToggleColor.SetColor(blueOrbTransparentColor);
 		
 	}
 	
@@ -64,11 +64,11 @@ public class ToggleColorController : MonoBehaviour {
 		
 		if(isBlue)
 		{
-			orbToggleColor.ChangeColor(Color.Lerp(blueOrbColor,blueOrbTransparentColor, toggleColorTimer));
+			orbToggleColor.SetColor(Color.Lerp(blueOrbColor,blueOrbTransparentColor, toggleColorTimer));
 		}
 		else
 		{
-			orbToggleColor.ChangeColor(Color.Lerp(redOrbColor,redOrbTransparentColor, toggleColorTimer));
+			orbToggleColor.SetColor(Color.Lerp(redOrbColor,redOrbTransparentColor, toggleColorTimer));
 		}
 		
 	}

@@ -10,7 +10,8 @@ public class WorldManager : MonoBehaviour
 	public enum WorldType
 	{
 		Normal,
-		Bonus
+		Bonus,
+		Tutorial
 	}
 
 	public enum SpecialRules

@@ -1,0 +1,36 @@
+// Stand-in for Unity's UI (UnityEngine.UI.Graphic, Text, Image): no drawing, only what the scripts call.
+
+namespace UnityEngine.UI
+{
+	public class Graphic : MonoBehaviour
+	{
+		public Color color = Color.white;
+	}
+
+	public class Text : Graphic
+	{
+		private string m_Text = string.Empty;
+
+		/// <summary>
+		/// A new text is what the player reads, so it goes to the host's trace.
+		/// </summary>
+		public string text
+		{
+			get { return m_Text; }
+			set
+			{
+				if (value == m_Text)
+				{
+					return;
+				}
+				m_Text = value;
+				Host.Trace("text " + gameObject.name + ": \"" + value + "\"");
+			}
+		}
+	}
+
+	public class Image : Graphic
+	{
+		public Sprite sprite;
+	}
+}

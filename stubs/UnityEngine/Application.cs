@@ -1,0 +1,193 @@
+// Stand-in for Unity's engine (Time, Application, Screen, PlayerPrefs, Resources, Debug, QualitySettings,
+// RenderSettings): no engine, only what the scripts call.
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+namespace UnityEngine
+{
+	public static class Time
+	{
+		public static float time { get; private set; }
+		public static float deltaTime { get; private set; }
+		public static float realtimeSinceStartup { get; private set; }
+		public static int frameCount { get; private set; }
+		internal static float levelLoadTime;
+
+		public static float timeSinceLevelLoad
+		{
+			get { return time - levelLoadTime; }
+		}
+
+		internal static void Advance(float dt)
+		{
+			deltaTime = dt;
+			time += dt;
+			realtimeSinceStartup += dt;
+			frameCount++;
+		}
+
+		internal static void Reset()
+		{
+			time = deltaTime = realtimeSinceStartup = levelLoadTime = 0f;
+			frameCount = 0;
+		}
+	}
+
+	public static class Application
+	{
+		public static string loadedLevelName { get; internal set; } = "";
+		public static int loadedLevel { get; internal set; } = -1;
+
+		public static void LoadLevel(string name)
+		{
+			Host.RequestLoad(name);
+		}
+
+		public static void LoadLevel(int index)
+		{
+			Host.RequestLoad(Host.BuildScenes[index]);
+		}
+
+		public static void Quit()
+		{
+			Host.QuitRequested = true;
+			Host.Trace("quit");
+		}
+
+		public static string persistentDataPath
+		{
+			get
+			{
+				string env = Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH");
+				return string.IsNullOrEmpty(env) ? Path.Combine(Path.GetTempPath(), "unity-standin") : env;
+			}
+		}
+	}
+
+	// Set by the host (Host.SetScreen); dpi is 0 when unknown, as on platforms that cannot tell.
+	public static class Screen
+	{
+		public static int width { get; set; } = 1024;
+		public static int height { get; set; } = 768;
+		public static float dpi { get; set; }
+	}
+
+	// In memory only.
+	public static class PlayerPrefs
+	{
+		static readonly Dictionary<string, object> values = new Dictionary<string, object>();
+
+		public static void SetInt(string key, int value)
+		{
+			values[key] = value;
+		}
+
+		public static int GetInt(string key, int defaultValue = 0)
+		{
+			return values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
+		}
+
+		public static void SetFloat(string key, float value)
+		{
+			values[key] = value;
+		}
+
+		public static float GetFloat(string key, float defaultValue = 0f)
+		{
+			return values.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
+		}
+
+		public static void SetString(string key, string value)
+		{
+			values[key] = value;
+		}
+
+		public static string GetString(string key, string defaultValue = "")
+		{
+			return values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
+		}
+
+		public static bool HasKey(string key)
+		{
+			return values.ContainsKey(key);
+		}
+
+		public static void DeleteKey(string key)
+		{
+			values.Remove(key);
+		}
+
+		public static void DeleteAll()
+		{
+			values.Clear();
+		}
+
+		public static void Save()
+		{
+		}
+	}
+
+	// Assets the host registered with Host.RegisterResource.
+	public static class Resources
+	{
+		public static Object Load(string path)
+		{
+			return Host.resources.TryGetValue(path, out Object o) ? o : null;
+		}
+
+		public static Object Load(string path, Type systemTypeInstance)
+		{
+			Object o = Load(path);
+			return o != null && systemTypeInstance.IsInstanceOfType(o) ? o : null;
+		}
+
+		public static T Load<T>(string path) where T : Object
+		{
+			return Load(path) as T;
+		}
+	}
+
+	// Logs go to Debug.Writer when the host sets one; errors also to standard error.
+	public static class Debug
+	{
+		public static Action<string> Writer;
+
+		public static void Log(object message)
+		{
+			Writer?.Invoke(message + "");
+		}
+
+		public static void LogWarning(object message)
+		{
+			Writer?.Invoke("warning: " + message);
+		}
+
+		public static void LogError(object message)
+		{
+			Writer?.Invoke("error: " + message);
+			Console.Error.WriteLine("error: " + message);
+		}
+	}
+
+	public static class QualitySettings
+	{
+		static int level = 3;
+
+		public static void SetQualityLevel(int index, bool applyExpensiveChanges = true)
+		{
+			level = index;
+		}
+
+		public static int GetQualityLevel()
+		{
+			return level;
+		}
+	}
+
+	public static class RenderSettings
+	{
+		public static Color ambientLight = new Color(0.2f, 0.2f, 0.2f, 1f);
+		public static bool fog;
+	}
+}

@@ -1,0 +1,101 @@
+// Stand-in for Unity's engine (UnityEngine.AudioSource, AudioClip): nothing heard, Play is traced; time runs while playing.
+using System;
+
+namespace UnityEngine
+{
+	public sealed class AudioClip : Object
+	{
+		public float length { get; private set; }
+
+		AudioClip()
+		{
+		}
+
+		// Unity's factory; the host uses it to give clips a name and a length (0: endless).
+		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
+		{
+			return new AudioClip { name = name, length = frequency > 0 ? (float)lengthSamples / frequency : 0f };
+		}
+	}
+
+	public sealed class AudioSource : Behaviour
+	{
+		public AudioClip clip;
+		public bool loop;
+		public bool playOnAwake = true;
+		public bool mute;
+		public float pitch = 1f;
+		float volumeField = 1f;
+		[NonSerialized] bool playing, paused;
+		[NonSerialized] float timeField;
+
+		public float volume
+		{
+			get { return volumeField; }
+			set { volumeField = Mathf.Clamp01(value); }
+		}
+
+		public bool isPlaying
+		{
+			get { return playing && !paused; }
+		}
+
+		public float time
+		{
+			get { return timeField; }
+			set { timeField = value; }
+		}
+
+		public void Play()
+		{
+			playing = true;
+			paused = false;
+			timeField = 0f;
+			Host.playing.Add(this);
+			Host.Trace("sound " + (clip != null && !string.IsNullOrEmpty(clip.name) ? clip.name : name));
+		}
+
+		public void Stop()
+		{
+			playing = paused = false;
+			timeField = 0f;
+			Host.playing.Remove(this);
+		}
+
+		public void Pause()
+		{
+			paused = playing;
+		}
+
+		public void UnPause()
+		{
+			paused = false;
+		}
+
+		internal override void EngineEnable()
+		{
+			if (playOnAwake && clip != null)
+				Play();
+		}
+
+		internal override void EngineDisable()
+		{
+			Stop();
+		}
+
+		internal override void EngineTick(float dt)
+		{
+			if (!playing || paused)
+				return;
+			timeField += dt * Mathf.Abs(pitch);
+			float length = clip != null ? clip.length : 0f;
+			if (length > 0f && timeField >= length)
+			{
+				if (loop)
+					timeField %= length;
+				else
+					Stop();
+			}
+		}
+	}
+}
