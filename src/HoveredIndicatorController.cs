@@ -7,11 +7,21 @@ using UnityEngine;
 public class HoveredIndicatorController : MonoBehaviour
 {
 	Vector3 initialPosition;
+	bool shown;
 
 	void Awake()
 	{
 		initialPosition = transform.position;
-		gameObject.SetActive(false);
+	}
+
+	// Hidden in Start rather than Awake, so that a prefab woken where it is made stays active
+	// for its copies, and a Show called before Start holds.
+	void Start()
+	{
+		if (!shown)
+		{
+			gameObject.SetActive(false);
+		}
 	}
 
 	public void SetPosition(Vector3 position)
@@ -21,11 +31,13 @@ public class HoveredIndicatorController : MonoBehaviour
 
 	public void Show()
 	{
+		shown = true;
 		gameObject.SetActive(true);
 	}
 
 	public void Hide()
 	{
+		shown = false;
 		gameObject.SetActive(false);
 	}
 

@@ -12,7 +12,8 @@ namespace UnityEngine.UI
 		private string m_Text = string.Empty;
 
 		/// <summary>
-		/// A new text is what the player reads, so it goes to the host's trace.
+		/// A new text is what the player reads, so it goes to the host's trace (not the texts a scene
+		/// is built with, nor a prefab's).
 		/// </summary>
 		public string text
 		{
@@ -24,7 +25,10 @@ namespace UnityEngine.UI
 					return;
 				}
 				m_Text = value;
-				Host.Trace("text " + gameObject.name + ": \"" + value + "\"");
+				if (gameObject != null && gameObject.inScene && !Host.Building)
+				{
+					Host.Trace("text " + gameObject.name + ": \"" + value + "\"");
+				}
 			}
 		}
 	}

@@ -40,12 +40,6 @@ namespace UnityEngine
 			triggers.Remove(name);
 		}
 
-		// Host/tests: whether a trigger is set and not reset.
-		public bool IsTriggerSet(string name)
-		{
-			return triggers.Contains(name);
-		}
-
 		public void SetBool(string name, bool value)
 		{
 			if (bools.TryGetValue(name, out bool old) && old == value)
@@ -54,29 +48,14 @@ namespace UnityEngine
 			Host.Trace("anim " + this.name + " bool " + name + "=" + (value ? "true" : "false"));
 		}
 
-		public bool GetBool(string name)
-		{
-			return bools.TryGetValue(name, out bool v) && v;
-		}
-
 		public void SetFloat(string name, float value)
 		{
 			floats[name] = value;
 		}
 
-		public float GetFloat(string name)
-		{
-			return floats.TryGetValue(name, out float v) ? v : 0f;
-		}
-
 		public void SetLayerWeight(int layerIndex, float weight)
 		{
 			layerWeights[layerIndex] = weight;
-		}
-
-		public float GetLayerWeight(int layerIndex)
-		{
-			return layerWeights.TryGetValue(layerIndex, out float w) ? w : (layerIndex == 0 ? 1f : 0f);
 		}
 
 		public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)

@@ -11,26 +11,16 @@ namespace UnityEngine
 		public static float time { get; private set; }
 		public static float deltaTime { get; private set; }
 		public static float realtimeSinceStartup { get; private set; }
-		public static int frameCount { get; private set; }
-		internal static float levelLoadTime;
-
-		public static float timeSinceLevelLoad
-		{
-			get { return time - levelLoadTime; }
-		}
-
 		internal static void Advance(float dt)
 		{
 			deltaTime = dt;
 			time += dt;
 			realtimeSinceStartup += dt;
-			frameCount++;
 		}
 
 		internal static void Reset()
 		{
-			time = deltaTime = realtimeSinceStartup = levelLoadTime = 0f;
-			frameCount = 0;
+			time = deltaTime = realtimeSinceStartup = 0f;
 		}
 	}
 
@@ -88,26 +78,6 @@ namespace UnityEngine
 			return values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
 		}
 
-		public static void SetFloat(string key, float value)
-		{
-			values[key] = value;
-		}
-
-		public static float GetFloat(string key, float defaultValue = 0f)
-		{
-			return values.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
-		}
-
-		public static void SetString(string key, string value)
-		{
-			values[key] = value;
-		}
-
-		public static string GetString(string key, string defaultValue = "")
-		{
-			return values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
-		}
-
 		public static bool HasKey(string key)
 		{
 			return values.ContainsKey(key);
@@ -123,9 +93,6 @@ namespace UnityEngine
 			values.Clear();
 		}
 
-		public static void Save()
-		{
-		}
 	}
 
 	// Assets the host registered with Host.RegisterResource.
@@ -172,7 +139,7 @@ namespace UnityEngine
 
 	public static class QualitySettings
 	{
-		static int level = 3;
+		internal static int level = 3;
 
 		public static void SetQualityLevel(int index, bool applyExpensiveChanges = true)
 		{
@@ -188,6 +155,5 @@ namespace UnityEngine
 	public static class RenderSettings
 	{
 		public static Color ambientLight = new Color(0.2f, 0.2f, 0.2f, 1f);
-		public static bool fog;
 	}
 }

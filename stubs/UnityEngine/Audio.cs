@@ -23,8 +23,6 @@ namespace UnityEngine
 		public AudioClip clip;
 		public bool loop;
 		public bool playOnAwake = true;
-		public bool mute;
-		public float pitch = 1f;
 		float volumeField = 1f;
 		[NonSerialized] bool playing, paused;
 		[NonSerialized] float timeField;
@@ -67,11 +65,6 @@ namespace UnityEngine
 			paused = playing;
 		}
 
-		public void UnPause()
-		{
-			paused = false;
-		}
-
 		internal override void EngineEnable()
 		{
 			if (playOnAwake && clip != null)
@@ -87,7 +80,7 @@ namespace UnityEngine
 		{
 			if (!playing || paused)
 				return;
-			timeField += dt * Mathf.Abs(pitch);
+			timeField += dt;
 			float length = clip != null ? clip.length : 0f;
 			if (length > 0f && timeField >= length)
 			{

@@ -9,9 +9,7 @@ namespace UnityEngine
 		public float orthographicSize = 5f;
 		public float fieldOfView = 60f;
 		public float nearClipPlane = 0.3f;
-		public float farClipPlane = 1000f;
 		public float depth;
-		public Color backgroundColor = Color.black;
 		public RenderTexture targetTexture;
 		float aspectField = -1f;
 
@@ -42,11 +40,6 @@ namespace UnityEngine
 		{
 			get { return aspectField > 0f ? aspectField : (float)Screen.width / Screen.height; }
 			set { aspectField = value; }
-		}
-
-		public void ResetAspect()
-		{
-			aspectField = -1f;
 		}
 
 		public void Render()

@@ -149,21 +149,12 @@ namespace UnityEngine
 			}
 		}
 
-		public bool isActiveAndEnabled
-		{
-			get { return enabledField && gameObjectField.activeInHierarchy; }
-		}
 	}
 
 	public class MonoBehaviour : Behaviour
 	{
 		[NonSerialized] internal bool awoken, started;
 
-		// Unity's MonoBehaviour.print.
-		public static void print(object message)
-		{
-			Debug.Log(message);
-		}
 	}
 
 	// Calls script methods by name (Awake, Update, OnTriggerEnter, SendMessage...), found by reflection.

@@ -96,6 +96,8 @@ namespace UnityEngine
 		{
 			c.gameObjectField = this;
 			components.Add(c);
+			if (c is MonoBehaviour mb && inScene)
+				Host.behaviours.Add(mb);
 		}
 
 		public T AddComponent<T>() where T : Component
@@ -119,8 +121,6 @@ namespace UnityEngine
 			}
 			var c = (Component)Activator.CreateInstance(type, true);
 			Attach(c);
-			if (c is MonoBehaviour mb)
-				Host.behaviours.Add(mb);
 			foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
 				foreach (Type req in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
 					if (req != null && GetComponent(req) == null)
@@ -258,11 +258,6 @@ namespace UnityEngine
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{
 			return Host.objects.FindAll(go => go.IsLive && go.tag == tag).ToArray();
-		}
-
-		public static GameObject FindWithTag(string tag)
-		{
-			return Host.objects.Find(go => go.IsLive && go.tag == tag);
 		}
 
 		internal bool IsLive

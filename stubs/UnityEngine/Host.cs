@@ -23,9 +23,10 @@ namespace UnityEngine
 		static bool inStep, loading;
 		static string pendingScene;
 
+		// A scene being built or loaded (no show/hide trace).
 		internal static bool Building
 		{
-			get { return hold > 0; }
+			get { return hold > 0 || loading; }
 		}
 
 		public static void Trace(string text)
@@ -174,7 +175,6 @@ namespace UnityEngine
 						DestroyNow(go);
 				Application.loadedLevelName = name;
 				Application.loadedLevel = Array.IndexOf(BuildScenes ?? new string[0], name);
-				Time.levelLoadTime = Time.time;
 				using (HoldAwake())
 					SceneLoader?.Invoke(name);
 				Trace("scene " + name + " loaded");
@@ -235,7 +235,7 @@ namespace UnityEngine
 		}
 
 		// Engine components that run by themselves (sounds, particles).
-		internal static readonly HashSet<Component> playing = new HashSet<Component>();
+		internal static readonly HashSet<Component> playing = new HashSet<Component>(ReferenceEqualityComparer.Instance);
 
 		static void Each(string message)
 		{
@@ -256,17 +256,23 @@ namespace UnityEngine
 		{
 			resources[path] = asset;
 			if (asset is GameObject go)
-				foreach (Transform t in go.GetComponentsInChildren<Transform>(true))
+				LeaveScene(go);
+		}
+
+		// A prefab and everything below it: no messages, not found, kept across loads.
+		internal static void LeaveScene(GameObject go)
+		{
+			foreach (Transform t in go.GetComponentsInChildren<Transform>(true))
+			{
+				t.gameObject.inScene = false;
+				objects.Remove(t.gameObject);
+				foreach (Component c in t.gameObject.components)
 				{
-					t.gameObject.inScene = false;
-					objects.Remove(t.gameObject);
-					foreach (Component c in t.gameObject.components)
-					{
-						c.on = false;
-						if (c is MonoBehaviour mb)
-							behaviours.Remove(mb);
-					}
+					c.on = false;
+					if (c is MonoBehaviour mb)
+						behaviours.Remove(mb);
 				}
+			}
 		}
 
 		public static void SetMouse(float x, float y, bool button0)
@@ -320,6 +326,8 @@ namespace UnityEngine
 			Input.Reset();
 			Physics.Reset();
 			PlayerPrefs.DeleteAll();
+			QualitySettings.level = 3;
+			RenderSettings.ambientLight = new Color(0.2f, 0.2f, 0.2f, 1f);
 			Application.loadedLevelName = "";
 			Application.loadedLevel = -1;
 		}

@@ -72,30 +72,17 @@ namespace UnityEngine
 			return (Object)MemberwiseClone();
 		}
 
+		// The copy is a root at the original's world position and rotation.
 		public static Object Instantiate(Object original)
 		{
-			if (original is GameObject go)
-				return Cloner.CloneGameObject(go, null);
-			if (original is Component c)
+			if (original is GameObject || original is Component)
 			{
-				var map = new Dictionary<Object, Object>();
-				Cloner.CloneGameObject(c.gameObject, map);
-				return map[c];
+				var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
+				Cloner.CloneGameObject(original as GameObject ?? ((Component)original).gameObject, map);
+				return map[original];
 			}
 			Object copy = original.CopyAsset();
 			copy.name = original.name + "(Clone)";
-			return copy;
-		}
-
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			Object copy = Instantiate(original);
-			Transform t = copy is GameObject g ? g.transform : (copy as Component)?.transform;
-			if (t != null)
-			{
-				t.position = position;
-				t.rotation = rotation;
-			}
 			return copy;
 		}
 
@@ -118,20 +105,20 @@ namespace UnityEngine
 	// Deep copy of a GameObject hierarchy, remapping references into the copy (Unity's serialization rules).
 	static class Cloner
 	{
-		internal static GameObject CloneGameObject(GameObject original, Dictionary<Object, Object> map)
+		internal static void CloneGameObject(GameObject original, Dictionary<Object, Object> map)
 		{
-			map = map ?? new Dictionary<Object, Object>();
 			var pairs = new List<KeyValuePair<Component, Component>>();
 			GameObject copy;
 			using (Host.HoldAwake())
 			{
 				copy = CopyTree(original, null, map, pairs);
 				copy.name = original.name + "(Clone)";
+				copy.transform.position = original.transform.position;
+				copy.transform.rotation = original.transform.rotation;
 				foreach (var p in pairs)
 					CopyFields(p.Key, p.Value, map, typeof(Component));
 			}
 			Host.Refresh(copy);
-			return copy;
 		}
 
 		static GameObject CopyTree(GameObject src, Transform parent, Dictionary<Object, Object> map, List<KeyValuePair<Component, Component>> pairs)

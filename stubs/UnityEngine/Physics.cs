@@ -33,19 +33,6 @@ namespace UnityEngine
 			}
 		}
 
-		public Rigidbody attachedRigidbody
-		{
-			get
-			{
-				for (Transform t = transform; t != null; t = t.parent)
-				{
-					Rigidbody r = t.GetComponent<Rigidbody>();
-					if (r != null)
-						return r;
-				}
-				return null;
-			}
-		}
 	}
 
 	public sealed class SphereCollider : Collider
@@ -68,8 +55,6 @@ namespace UnityEngine
 	{
 		public Vector3 center;
 		public float radius = 0.5f;
-		public float height = 2f;
-		public int direction = 1;
 
 		internal override Vector3 LocalCenter
 		{
@@ -111,7 +96,6 @@ namespace UnityEngine
 	public sealed class Rigidbody : Component
 	{
 		public bool isKinematic;
-		public bool useGravity = true;
 		public float mass = 1f;
 		public Vector3 velocity;
 		public Vector3 angularVelocity;

@@ -8,8 +8,6 @@ namespace UnityEngine
 	public class Renderer : Behaviour
 	{
 		public Material sharedMaterial;
-		public string sortingLayerName = "Default";
-		public int sortingOrder;
 		[NonSerialized] bool ownMaterial;
 
 		// Like Unity, the first read gives this renderer its own copy of the shared material.
@@ -301,7 +299,6 @@ namespace UnityEngine
 		public LightType type = LightType.Point;
 		public Color color = Color.white;
 		public float intensity = 1f;
-		public float range = 10f;
 	}
 
 	// Plays for duration seconds unless it loops; nothing emitted.
@@ -316,21 +313,6 @@ namespace UnityEngine
 		public bool isPlaying
 		{
 			get { return playing && !paused; }
-		}
-
-		public bool isPaused
-		{
-			get { return paused; }
-		}
-
-		public bool isStopped
-		{
-			get { return !playing; }
-		}
-
-		public float time
-		{
-			get { return timeField; }
 		}
 
 		public void Play()

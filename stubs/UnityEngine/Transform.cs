@@ -97,16 +97,6 @@ namespace UnityEngine
 			get { return parentField == null ? this : parentField.root; }
 		}
 
-		public int childCount
-		{
-			get { return children.Count; }
-		}
-
-		public Transform GetChild(int index)
-		{
-			return children[index];
-		}
-
 		public void SetParent(Transform parent)
 		{
 			SetParent(parent, true);
@@ -119,6 +109,8 @@ namespace UnityEngine
 			Vector3 pos = position, scale = lossyScale;
 			Quaternion rot = rotation;
 			SetParentRaw(newParent);
+			if (newParent != null && !newParent.gameObject.inScene)
+				Host.LeaveScene(gameObject);
 			if (worldPositionStays)
 			{
 				position = pos;
@@ -170,11 +162,6 @@ namespace UnityEngine
 			return parentField == null ? v : parentField.TransformPoint(v);
 		}
 
-		public Vector3 TransformPoint(float x, float y, float z)
-		{
-			return TransformPoint(new Vector3(x, y, z));
-		}
-
 		public Vector3 InverseTransformPoint(Vector3 p)
 		{
 			if (parentField != null)
@@ -186,11 +173,6 @@ namespace UnityEngine
 		public Vector3 TransformDirection(Vector3 d)
 		{
 			return rotation * d;
-		}
-
-		public Vector3 InverseTransformDirection(Vector3 d)
-		{
-			return Quaternion.Inverse(rotation) * d;
 		}
 
 		public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
@@ -267,8 +249,6 @@ namespace UnityEngine
 	public sealed class RectTransform : Transform
 	{
 		Vector2 sizeDeltaField = new Vector2(100f, 100f);
-		public Vector2 anchorMin = new Vector2(0.5f, 0.5f);
-		public Vector2 anchorMax = new Vector2(0.5f, 0.5f);
 		public Vector2 pivot = new Vector2(0.5f, 0.5f);
 
 		internal RectTransform()
@@ -278,8 +258,6 @@ namespace UnityEngine
 		internal void CopyRect(RectTransform src)
 		{
 			sizeDeltaField = src.sizeDeltaField;
-			anchorMin = src.anchorMin;
-			anchorMax = src.anchorMax;
 			pivot = src.pivot;
 		}
 
@@ -303,17 +281,6 @@ namespace UnityEngine
 				Vector2 d = value - offsetMin;
 				sizeDeltaField -= d;
 				anchoredPosition += Vector2.Scale(d, Vector2.one - pivot);
-			}
-		}
-
-		public Vector2 offsetMax
-		{
-			get { return anchoredPosition + Vector2.Scale(sizeDeltaField, Vector2.one - pivot); }
-			set
-			{
-				Vector2 d = value - offsetMax;
-				sizeDeltaField += d;
-				anchoredPosition += Vector2.Scale(d, pivot);
 			}
 		}
 
