@@ -29,10 +29,15 @@ namespace UnityEngine
 		readonly Dictionary<int, float> layerWeights = new Dictionary<int, float>();
 		readonly Dictionary<int, string> states = new Dictionary<int, string>();
 
+		/// <summary>Host-only, not Unity API: the state that the scene's controller enters on a trigger.</summary>
+		public readonly Dictionary<string, string> transitions = new Dictionary<string, string>();
+
 		public void SetTrigger(string name)
 		{
 			triggers.Add(name);
 			Host.Trace("anim " + this.name + " trigger " + name);
+			if (transitions.TryGetValue(name, out string state))
+				Play(state);
 		}
 
 		public void ResetTrigger(string name)

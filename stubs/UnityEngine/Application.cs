@@ -41,8 +41,9 @@ namespace UnityEngine
 
 		public static void Quit()
 		{
+			if (!Host.QuitRequested)
+				Host.Trace("quit");
 			Host.QuitRequested = true;
-			Host.Trace("quit");
 		}
 
 		public static string persistentDataPath

@@ -160,28 +160,29 @@ namespace UnityEngine
 	// Calls script methods by name (Awake, Update, OnTriggerEnter, SendMessage...), found by reflection.
 	static class Messages
 	{
-		static readonly Dictionary<(Type, string), MethodInfo> cache = new Dictionary<(Type, string), MethodInfo>();
+		static readonly Dictionary<(Type, string, bool), MethodInfo> cache = new Dictionary<(Type, string, bool), MethodInfo>();
 
-		internal static MethodInfo Find(Type type, string name)
+		// With an argument, the overload that takes one is preferred; without, the one that takes none.
+		internal static MethodInfo Find(Type type, string name, bool withArg = false)
 		{
-			if (cache.TryGetValue((type, name), out MethodInfo m))
+			if (cache.TryGetValue((type, name, withArg), out MethodInfo m))
 				return m;
 			for (Type t = type; m == null && t != null && t != typeof(MonoBehaviour); t = t.BaseType)
 				foreach (MethodInfo mi in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 					if (mi.Name == name && mi.GetParameters().Length <= 1 && !mi.ContainsGenericParameters)
 					{
 						m = mi;
-						if (mi.GetParameters().Length == 0)
+						if (mi.GetParameters().Length == (withArg ? 1 : 0))
 							break;
 					}
-			cache[(type, name)] = m;
+			cache[(type, name, withArg)] = m;
 			return m;
 		}
 
 		// Calls the method if the script has it; exceptions are logged, as Unity does, and kept in Host.Errors.
 		internal static bool Call(MonoBehaviour mb, string name, object arg = null)
 		{
-			MethodInfo m = Find(mb.GetType(), name);
+			MethodInfo m = Find(mb.GetType(), name, arg != null);
 			if (m == null)
 				return false;
 			try
