@@ -26,7 +26,7 @@ public class CameraPanner : MonoBehaviour
 
 	Vector3 initialLocalPosition;
 	Vector3 panedLocalPosition;
-	float autoPanSpeed;
+	float autoPanSpeed = 1f;
 	float autoPanTime;
 
 	float[] initialCameraBounds;
