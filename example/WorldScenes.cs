@@ -313,7 +313,7 @@ public static class WorldScenes
 				Scenes.Add<MeshFilter>(orb);
 				Scenes.Add<UniformVertexColor>(orb);
 				item.orbToggle = Scenes.Add<ToggleColorController>(orb);
-				item.orbToggle.orbMesh = new Mesh();
+				item.orbToggle.orbMesh = new Mesh { vertices = new Vector3[3] };
 				break;
 			case GameplayItem.Type.Statue:
 				item.particleSystem2 = Particles("particules 2", controller.transform).gameObject;

@@ -109,31 +109,13 @@ namespace UnityEngine
 			Object o = Load(path);
 			return o != null && systemTypeInstance.IsInstanceOfType(o) ? o : null;
 		}
-
-		public static T Load<T>(string path) where T : Object
-		{
-			return Load(path) as T;
-		}
 	}
 
-	// Logs go to Debug.Writer when the host sets one; errors also to standard error.
+	// Errors go to standard error.
 	public static class Debug
 	{
-		public static Action<string> Writer;
-
-		public static void Log(object message)
-		{
-			Writer?.Invoke(message + "");
-		}
-
-		public static void LogWarning(object message)
-		{
-			Writer?.Invoke("warning: " + message);
-		}
-
 		public static void LogError(object message)
 		{
-			Writer?.Invoke("error: " + message);
 			Console.Error.WriteLine("error: " + message);
 		}
 	}

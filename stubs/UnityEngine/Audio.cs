@@ -5,16 +5,10 @@ namespace UnityEngine
 {
 	public sealed class AudioClip : Object
 	{
-		public float length { get; private set; }
+		public float length { get; }
 
 		AudioClip()
 		{
-		}
-
-		// Unity's factory; the host uses it to give clips a name and a length (0: endless).
-		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
-		{
-			return new AudioClip { name = name, length = frequency > 0 ? (float)lengthSamples / frequency : 0f };
 		}
 	}
 
@@ -41,7 +35,6 @@ namespace UnityEngine
 		public float time
 		{
 			get { return timeField; }
-			set { timeField = value; }
 		}
 
 		public void Play()

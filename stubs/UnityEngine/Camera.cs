@@ -11,7 +11,6 @@ namespace UnityEngine
 		public float nearClipPlane = 0.3f;
 		public float depth;
 		public RenderTexture targetTexture;
-		float aspectField = -1f;
 
 		// The enabled camera tagged "MainCamera" on an active object.
 		public static Camera main
@@ -32,14 +31,12 @@ namespace UnityEngine
 		public bool isOrthoGraphic
 		{
 			get { return orthographic; }
-			set { orthographic = value; }
 		}
 
-		// Screen width over height unless set.
+		// Screen width over height.
 		public float aspect
 		{
-			get { return aspectField > 0f ? aspectField : (float)Screen.width / Screen.height; }
-			set { aspectField = value; }
+			get { return (float)Screen.width / Screen.height; }
 		}
 
 		public void Render()

@@ -64,19 +64,9 @@ namespace UnityEngine
 			get { return GetComponent<Rigidbody>(); }
 		}
 
-		public Component GetComponent(Type type)
-		{
-			return gameObjectField.GetComponent(type);
-		}
-
 		public T GetComponent<T>()
 		{
 			return gameObjectField.GetComponent<T>();
-		}
-
-		public T[] GetComponents<T>()
-		{
-			return gameObjectField.GetComponents<T>();
 		}
 
 		public T GetComponentInChildren<T>()
@@ -84,39 +74,14 @@ namespace UnityEngine
 			return gameObjectField.GetComponentInChildren<T>();
 		}
 
-		public T GetComponentInChildren<T>(bool includeInactive)
-		{
-			return gameObjectField.GetComponentInChildren<T>(includeInactive);
-		}
-
 		public T[] GetComponentsInChildren<T>()
 		{
 			return gameObjectField.GetComponentsInChildren<T>();
 		}
 
-		public T[] GetComponentsInChildren<T>(bool includeInactive)
-		{
-			return gameObjectField.GetComponentsInChildren<T>(includeInactive);
-		}
-
-		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			gameObjectField.SendMessage(methodName, value, options);
-		}
-
-		public void SendMessage(string methodName, SendMessageOptions options)
-		{
-			gameObjectField.SendMessage(methodName, null, options);
-		}
-
 		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
 		{
 			gameObjectField.BroadcastMessage(methodName, value, options);
-		}
-
-		public void BroadcastMessage(string methodName, SendMessageOptions options)
-		{
-			gameObjectField.BroadcastMessage(methodName, null, options);
 		}
 
 		// Engine components hook in here: enabled on an active object (playOnAwake), disabled, each step while in Host.playing.

@@ -51,16 +51,6 @@ namespace UnityEngine
 			get { return GetComponent<Renderer>(); }
 		}
 
-		public Camera camera
-		{
-			get { return GetComponent<Camera>(); }
-		}
-
-		public Rigidbody rigidbody
-		{
-			get { return GetComponent<Rigidbody>(); }
-		}
-
 		public bool activeSelf
 		{
 			get { return activeSelfField; }
@@ -85,11 +75,6 @@ namespace UnityEngine
 			if (inScene && !Host.Building)
 				Host.Trace((value ? "show " : "hide ") + name);
 			Host.Refresh(this);
-		}
-
-		public bool CompareTag(string tag)
-		{
-			return this.tag == tag;
 		}
 
 		internal void Attach(Component c)
@@ -122,9 +107,8 @@ namespace UnityEngine
 			var c = (Component)Activator.CreateInstance(type, true);
 			Attach(c);
 			foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (Type req in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-					if (req != null && GetComponent(req) == null)
-						AddComponent(req);
+				if (r.m_Type0 != null && GetComponent(r.m_Type0) == null)
+					AddComponent(r.m_Type0);
 			Host.RefreshOne(this, c);
 			return c;
 		}
@@ -188,19 +172,9 @@ namespace UnityEngine
 				Collect(child, includeInactive, list);
 		}
 
-		public void SendMessage(string methodName)
-		{
-			SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-		}
-
 		public void SendMessage(string methodName, object value)
 		{
 			SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-		}
-
-		public void SendMessage(string methodName, SendMessageOptions options)
-		{
-			SendMessage(methodName, null, options);
 		}
 
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
@@ -212,16 +186,6 @@ namespace UnityEngine
 		public void BroadcastMessage(string methodName)
 		{
 			BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-		}
-
-		public void BroadcastMessage(string methodName, object value)
-		{
-			BroadcastMessage(methodName, value, SendMessageOptions.RequireReceiver);
-		}
-
-		public void BroadcastMessage(string methodName, SendMessageOptions options)
-		{
-			BroadcastMessage(methodName, null, options);
 		}
 
 		// This object and its children active in the hierarchy.

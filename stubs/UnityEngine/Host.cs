@@ -244,13 +244,6 @@ namespace UnityEngine
 					Messages.Call(mb, message);
 		}
 
-		public static void Run(float seconds)
-		{
-			const float dt = 1f / 60f;
-			for (float t = 0f; t < seconds - dt * 0.5f; t += dt)
-				Step(dt);
-		}
-
 		// An asset for Resources.Load; a GameObject leaves the scene (a prefab).
 		public static void RegisterResource(string path, Object asset)
 		{
@@ -289,11 +282,6 @@ namespace UnityEngine
 		public static void Scroll(float delta)
 		{
 			Input.nextScroll += delta;
-		}
-
-		public static void SetTouches(params Touch[] touches)
-		{
-			Input.nextTouches = touches ?? new Touch[0];
 		}
 
 		public static void SetScreen(int width, int height, float dpi)

@@ -34,8 +34,6 @@ namespace UnityEngine
 			}
 		}
 
-		public int length { get { return m_Keys.Length; } }
-
 		public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
 		{
 			return new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));

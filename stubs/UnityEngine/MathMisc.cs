@@ -7,7 +7,6 @@ namespace UnityEngine
 	public static class Mathf
 	{
 		public const float PI = (float)Math.PI;
-		public const float Infinity = float.PositiveInfinity;
 		public const float Deg2Rad = PI / 180f;
 		public const float Rad2Deg = 180f / PI;
 		public static readonly float Epsilon = float.Epsilon;
@@ -19,25 +18,13 @@ namespace UnityEngine
 		public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
 		public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
 		public static float Abs(float f) { return Math.Abs(f); }
-		public static int Abs(int value) { return Math.Abs(value); }
 		public static float Min(float a, float b) { return a < b ? a : b; }
-		public static int Min(int a, int b) { return a < b ? a : b; }
 		public static float Max(float a, float b) { return a > b ? a : b; }
-		public static int Max(int a, int b) { return a > b ? a : b; }
 		// Halves go to the even number, as in Unity.
 		public static float Round(float f) { return (float)Math.Round(f); }
 		public static float Floor(float f) { return (float)Math.Floor(f); }
 
 		public static float Clamp(float value, float min, float max)
-		{
-			if (value < min)
-			{
-				return min;
-			}
-			return value > max ? max : value;
-		}
-
-		public static int Clamp(int value, int min, int max)
 		{
 			if (value < min)
 			{
@@ -78,12 +65,6 @@ namespace UnityEngine
 			return Clamp(t - Floor(t / length) * length, 0f, length);
 		}
 
-		public static float PingPong(float t, float length)
-		{
-			t = Repeat(t, length * 2f);
-			return length - Abs(t - length);
-		}
-
 		public static bool Approximately(float a, float b)
 		{
 			return Abs(b - a) < Max(1E-06f * Max(Abs(a), Abs(b)), Epsilon * 8f);
@@ -120,14 +101,6 @@ namespace UnityEngine
 			t = Mathf.Clamp01(t);
 			return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
 		}
-
-		public static bool operator ==(Color x, Color y)
-		{
-			float dr = x.r - y.r, dg = x.g - y.g, db = x.b - y.b, da = x.a - y.a;
-			return dr * dr + dg * dg + db * db + da * da < 9.99999944E-11f;
-		}
-
-		public static bool operator !=(Color x, Color y) { return !(x == y); }
 
 		public bool Equals(Color other) { return r.Equals(other.r) && g.Equals(other.g) && b.Equals(other.b) && a.Equals(other.a); }
 		public override bool Equals(object other) { return other is Color && Equals((Color)other); }
@@ -186,16 +159,6 @@ namespace UnityEngine
 		public Vector3 size
 		{
 			get { return extents * 2f; }
-			set { extents = value * 0.5f; }
-		}
-
-		public Vector3 min { get { return center - extents; } }
-		public Vector3 max { get { return center + extents; } }
-
-		public bool Contains(Vector3 point)
-		{
-			Vector3 lo = min, hi = max;
-			return point.x >= lo.x && point.x <= hi.x && point.y >= lo.y && point.y <= hi.y && point.z >= lo.z && point.z <= hi.z;
 		}
 
 		public override string ToString()
@@ -218,13 +181,11 @@ namespace UnityEngine
 		public Vector3 origin
 		{
 			get { return m_Origin; }
-			set { m_Origin = value; }
 		}
 
 		public Vector3 direction
 		{
 			get { return m_Direction; }
-			set { m_Direction = value.normalized; }
 		}
 
 		public Vector3 GetPoint(float distance)
@@ -248,9 +209,6 @@ namespace UnityEngine
 			m_Normal = inNormal.normalized;
 			m_Distance = -Vector3.Dot(m_Normal, inPoint);
 		}
-
-		public Vector3 normal { get { return m_Normal; } }
-		public float distance { get { return m_Distance; } }
 
 		// enter is the distance along the ray; false when the ray is parallel or the plane is behind it.
 		public bool Raycast(Ray ray, out float enter)

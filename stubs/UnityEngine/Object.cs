@@ -21,11 +21,6 @@ namespace UnityEngine
 			set { objectName = value; }
 		}
 
-		public int GetInstanceID()
-		{
-			return id;
-		}
-
 		public override string ToString()
 		{
 			return name + " (" + GetType().Name + ")";
@@ -93,12 +88,6 @@ namespace UnityEngine
 				return;
 			obj.destroyPending = true;
 			Host.pendingDestroys.Add(obj);
-		}
-
-		public static void DestroyImmediate(Object obj)
-		{
-			if (!IsNull(obj))
-				Host.DestroyNow(obj);
 		}
 	}
 

@@ -41,7 +41,6 @@ namespace UnityEngine
 
 	public sealed class SkinnedMeshRenderer : Renderer
 	{
-		public Mesh sharedMesh;
 	}
 
 	public sealed class SpriteRenderer : Renderer
@@ -298,7 +297,6 @@ namespace UnityEngine
 	{
 		public LightType type = LightType.Point;
 		public Color color = Color.white;
-		public float intensity = 1f;
 	}
 
 	// Plays for duration seconds unless it loops; nothing emitted.

@@ -71,16 +71,6 @@ namespace UnityEngine
 			get { return parentField == null ? localScaleField : Vector3.Scale(parentField.lossyScale, localScaleField); }
 		}
 
-		public Vector3 right
-		{
-			get { return rotation * Vector3.right; }
-		}
-
-		public Vector3 up
-		{
-			get { return rotation * Vector3.up; }
-		}
-
 		public Vector3 forward
 		{
 			get { return rotation * Vector3.forward; }
@@ -208,11 +198,6 @@ namespace UnityEngine
 			position += relativeTo == Space.Self ? TransformDirection(translation) : translation;
 		}
 
-		public void Translate(float x, float y, float z, Space relativeTo = Space.Self)
-		{
-			Translate(new Vector3(x, y, z), relativeTo);
-		}
-
 		// A child by name, or a path "a/b/c" below this transform.
 		public Transform Find(string name)
 		{
@@ -282,11 +267,6 @@ namespace UnityEngine
 				sizeDeltaField -= d;
 				anchoredPosition += Vector2.Scale(d, Vector2.one - pivot);
 			}
-		}
-
-		public Rect rect
-		{
-			get { return new Rect(-pivot.x * sizeDeltaField.x, -pivot.y * sizeDeltaField.y, sizeDeltaField.x, sizeDeltaField.y); }
 		}
 	}
 }
