@@ -1,7 +1,8 @@
 // The example host's worlds: the eight main worlds and the sixteen bonus worlds, built by one builder from level
 // layouts (floor, Fugue, items, pattern), with the managers, the camera rig, the canvas; WorldAmbience adds the rest.
-// The camera looks straight down at the current level's centre, 64 pixels a unit: tile (x, z) of a layout is at
-// screen pixel (512 + 64 x, 384 + 64 z).
+// The camera looks down at the current level's centre from 60 degrees above the floor, 64 pixels a unit across the
+// view: the level's centre is at screen pixel (512, 384), tile (x, z) of a layout at (512 + 64 x, 384 + 55.4 z)
+// (64 sin 60°), and a point h above the floor 32 h pixels higher (64 cos 60°).
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -361,12 +362,13 @@ public static class WorldScenes
 		music.sounds = new[] { Sound("level win", music.transform), Sound("level error", music.transform) };
 	}
 
-	// The rig (moved by WorldManager) over the level, pitched straight down; the orthographic camera 20 units above
-	// with its scripts, the veil, the menu overlays and the drag handle.
+	// The rig (moved by WorldManager) on the level's centre, pitched 60 degrees down so that the panner's moves in
+	// world X and Y both show; the orthographic camera 20 units back from it with its scripts, the veil, the menu
+	// overlays and the drag handle.
 	static void CameraRig()
 	{
 		GameObject rig = Scenes.Obj("Camera rig");
-		rig.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
+		rig.transform.rotation = Quaternion.Euler(60f, 0f, 0f);
 		GameObject go = Scenes.Obj("Main Camera", rig.transform, null, "MainCamera");
 		go.transform.localPosition = new Vector3(0f, 0f, -20f);
 		go.transform.localRotation = Quaternion.identity;

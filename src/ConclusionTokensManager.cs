@@ -21,15 +21,9 @@ public class ConclusionTokensManager : MonoBehaviour
 	/// </summary>
 	public void SetTokens(int[,] mainWorldsSave, int world)
 	{
-		int row = world - 1;
-		if (mainWorldsSave == null || row < 0 || row >= mainWorldsSave.GetLength(0))
-		{
-			return;
-		}
-
 		for (int i = 0; i < tokens.Length; i++)
 		{
-			int state = i < mainWorldsSave.GetLength(1) ? mainWorldsSave[row, i] : 0;
+			int state = mainWorldsSave[world - 1, i];
 
 			if (state == 2)
 			{

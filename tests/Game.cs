@@ -107,10 +107,15 @@ public abstract class Game : IDisposable
 		Play("send \"Niveau " + level + "/Fugue/Modele\" TriggerPattern", "wait " + (0.6f * steps + 0.7f).ToString(CultureInfo.InvariantCulture));
 	}
 
-	// The screen pixel of tile (x, z) of the level in view: the camera looks down at its centre, 64 pixels a unit.
+	// The screen pixel of tile (x, z) of the level in view: the floor point (x, 0, z) from where the ray through the
+	// screen's centre meets the floor, as the camera sees it.
 	protected static string At(float x, float z)
 	{
-		return (512 + 64 * x).ToString(CultureInfo.InvariantCulture) + " " + (384 + 64 * z).ToString(CultureInfo.InvariantCulture);
+		Camera cam = Camera.main;
+		Ray ray = cam.ScreenPointToRay(new Vector3(Screen.width / 2f, Screen.height / 2f, 0f));
+		Vector3 centre = ray.GetPoint(-ray.origin.y / ray.direction.y);
+		Vector3 p = cam.WorldToScreenPoint(centre + new Vector3(x, 0f, z));
+		return p.x.ToString(CultureInfo.InvariantCulture) + " " + p.y.ToString(CultureInfo.InvariantCulture);
 	}
 
 	// The screen pixel where an object is seen.

@@ -249,7 +249,7 @@ public class JobTests : Game
 	{
 		Open("temple", 2, 1);
 		RingPattern(1, 3);
-		Play("tap " + At(-1, 0));
+		Play("tap " + On("Niveau 1/Cloche 1/Controller"));
 		Assert.Equal(2, Count("sound Cloche 1"));
 		Play("tap " + At(-3, 0), "wait 8");
 		Assert.Equal(2, Saved(2, 1));
@@ -283,8 +283,8 @@ public class JobTests : Game
 		Assert.Equal(2, Saved(5, 2));
 	}
 
-	// 10. Camera: once the pattern has rung, the wheel zooms and a drag pans, within the level's first view; the
-	// wave locks them and eases the camera back.
+	// 10. Camera: once the pattern has rung, the wheel zooms and a drag pans, across and up, within the level's first
+	// view; the wave locks them and eases the camera back.
 	[Fact]
 	public void CameraDuringPlay()
 	{
@@ -303,9 +303,12 @@ public class JobTests : Game
 		Play("wheel -1");
 		Assert.Equal(6f, cam.orthographicSize);
 		Assert.Equal(start.x, cam.transform.position.x, 3);
-		Play("wheel 0.5", "press 900 600", "move 800 600", "release");
+		Play("wheel 0.5", "press 900 200", "move 860 240", "release");
+		float panned = Vector3.Distance(start, cam.transform.position);
+		Assert.InRange(cam.WorldToScreenPoint(Find("Niveau 1").transform.position).y, 394f, 410f);
 		Play("tap " + On("Niveau 1/Fugue/Controller"), "wait 0.5");
 		Assert.InRange(cam.orthographicSize, 5.21f, 5.99f);
+		Assert.InRange(Vector3.Distance(start, cam.transform.position), 0.1f * panned, 0.75f * panned);
 		Play("wait 0.6");
 		Assert.Equal(6f, cam.orthographicSize);
 		Assert.Equal(start, cam.transform.position);

@@ -41,23 +41,25 @@ namespace UnityEngine
 
 		public float Evaluate(float time)
 		{
-			if (m_Keys.Length == 0)
-			{
-				return 0f;
-			}
-			if (time <= m_Keys[0].time)
-			{
-				return m_Keys[0].value;
-			}
-			for (int i = 1; i < m_Keys.Length; i++)
-			{
-				if (time <= m_Keys[i].time)
-				{
-					Keyframe a = m_Keys[i - 1], b = m_Keys[i];
-					return a.value + (b.value - a.value) * (time - a.time) / (b.time - a.time);
-				}
-			}
-			return m_Keys[m_Keys.Length - 1].value;
+			return Keys.Between(Array.ConvertAll(m_Keys, k => k.time), time, (i, j, t) => Mathf.Lerp(m_Keys[i].value, m_Keys[j].value, t), 0f);
+		}
+	}
+
+	static class Keys
+	{
+		// Calls lerp with the keys i and j around time (times sorted) and the fraction between them; the end keys
+		// hold outside; none without keys.
+		internal static T Between<T>(float[] times, float time, Func<int, int, float, T> lerp, T none)
+		{
+			int n = times.Length;
+			if (n == 0)
+				return none;
+			if (time <= times[0])
+				return lerp(0, 0, 0f);
+			for (int i = 1; i < n; i++)
+				if (time <= times[i])
+					return lerp(i - 1, i, (time - times[i - 1]) / (times[i] - times[i - 1]));
+			return lerp(n - 1, n - 1, 0f);
 		}
 	}
 
@@ -90,80 +92,20 @@ namespace UnityEngine
 		GradientColorKey[] m_ColorKeys = { new GradientColorKey(Color.white, 0f), new GradientColorKey(Color.white, 1f) };
 		GradientAlphaKey[] m_AlphaKeys = { new GradientAlphaKey(1f, 0f), new GradientAlphaKey(1f, 1f) };
 
-		public GradientColorKey[] colorKeys
-		{
-			get { return (GradientColorKey[])m_ColorKeys.Clone(); }
-			set
-			{
-				m_ColorKeys = (GradientColorKey[])value.Clone();
-				Array.Sort(m_ColorKeys, (a, b) => a.time.CompareTo(b.time));
-			}
-		}
-
-		public GradientAlphaKey[] alphaKeys
-		{
-			get { return (GradientAlphaKey[])m_AlphaKeys.Clone(); }
-			set
-			{
-				m_AlphaKeys = (GradientAlphaKey[])value.Clone();
-				Array.Sort(m_AlphaKeys, (a, b) => a.time.CompareTo(b.time));
-			}
-		}
-
 		public void SetKeys(GradientColorKey[] colorKeys, GradientAlphaKey[] alphaKeys)
 		{
-			this.colorKeys = colorKeys;
-			this.alphaKeys = alphaKeys;
+			m_ColorKeys = (GradientColorKey[])colorKeys.Clone();
+			Array.Sort(m_ColorKeys, (x, y) => x.time.CompareTo(y.time));
+			m_AlphaKeys = (GradientAlphaKey[])alphaKeys.Clone();
+			Array.Sort(m_AlphaKeys, (x, y) => x.time.CompareTo(y.time));
 		}
 
 		// Colour from the colour keys, alpha from the alpha keys, each linear between its keys.
 		public Color Evaluate(float time)
 		{
-			Color c = Color.white;
-			int n = m_ColorKeys.Length;
-			if (n > 0)
-			{
-				c = m_ColorKeys[n - 1].color;
-				if (time <= m_ColorKeys[0].time)
-				{
-					c = m_ColorKeys[0].color;
-				}
-				else
-				{
-					for (int i = 1; i < n; i++)
-					{
-						if (time <= m_ColorKeys[i].time)
-						{
-							GradientColorKey a = m_ColorKeys[i - 1], b = m_ColorKeys[i];
-							c = Color.Lerp(a.color, b.color, (time - a.time) / (b.time - a.time));
-							break;
-						}
-					}
-				}
-			}
-			float alpha = 1f;
-			n = m_AlphaKeys.Length;
-			if (n > 0)
-			{
-				alpha = m_AlphaKeys[n - 1].alpha;
-				if (time <= m_AlphaKeys[0].time)
-				{
-					alpha = m_AlphaKeys[0].alpha;
-				}
-				else
-				{
-					for (int i = 1; i < n; i++)
-					{
-						if (time <= m_AlphaKeys[i].time)
-						{
-							GradientAlphaKey a = m_AlphaKeys[i - 1], b = m_AlphaKeys[i];
-							alpha = Mathf.Lerp(a.alpha, b.alpha, (time - a.time) / (b.time - a.time));
-							break;
-						}
-					}
-				}
-			}
-			return new Color(c.r, c.g, c.b, alpha);
+			Color c = Keys.Between(Array.ConvertAll(m_ColorKeys, k => k.time), time, (i, j, t) => Color.Lerp(m_ColorKeys[i].color, m_ColorKeys[j].color, t), Color.white);
+			c.a = Keys.Between(Array.ConvertAll(m_AlphaKeys, k => k.time), time, (i, j, t) => Mathf.Lerp(m_AlphaKeys[i].alpha, m_AlphaKeys[j].alpha, t), 1f);
+			return c;
 		}
 	}
 }

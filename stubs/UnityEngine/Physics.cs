@@ -35,7 +35,8 @@ namespace UnityEngine
 
 	}
 
-	public sealed class SphereCollider : Collider
+	// A sphere or a capsule: its centre and radius.
+	public abstract class RoundCollider : Collider
 	{
 		public Vector3 center;
 		public float radius = 0.5f;
@@ -51,20 +52,12 @@ namespace UnityEngine
 		}
 	}
 
-	public sealed class CapsuleCollider : Collider
+	public sealed class SphereCollider : RoundCollider
 	{
-		public Vector3 center;
-		public float radius = 0.5f;
+	}
 
-		internal override Vector3 LocalCenter
-		{
-			get { return center; }
-		}
-
-		internal override float LocalRadius
-		{
-			get { return radius; }
-		}
+	public sealed class CapsuleCollider : RoundCollider
+	{
 	}
 
 	// Taken as a sphere of half its largest side.
