@@ -178,6 +178,10 @@ public static class WorldScenes
 
 		if (normal)
 		{
+			// The first level's tutorial tip asks for the wave.
+			InfobulleController tip = Scenes.Add<InfobulleController>(world.levels[first]);
+			tip.infobulle = Scenes.Obj("Infobulle", world.levels[first].transform);
+			tip.action = InfobulleController.Action.LaunchWave;
 			ConclusionScenery(world.levels[count - 1].transform);
 			WorldAmbience.Build(world.levels[first].transform, world.levels[first + 1].transform);
 		}

@@ -150,9 +150,10 @@ public class JobTests : Game
 		RingPattern(1, 3);
 		Assert.Equal(new[] { "sound Cloche 1", "sound Cloche 2", "sound Cloche 3" }, Said("sound Cloche"));
 		Assert.True(Find("Bell icon 2").activeInHierarchy);
-		Assert.True(Traced("anim Modele trigger Start"));
+		Assert.True(Traced("anim Modele trigger Start") && Find("Infobulle").activeSelf);
 
 		Play("tap " + At(-3, 0), "wait 1.1", "tap 1000 700", "wait 1");
+		Assert.False(Find("Infobulle").activeSelf);
 		Assert.True(Traced("sound level error"));
 		Assert.Equal(3, Count("sound Cloche 1") + Count("sound Cloche 2") + Count("sound Cloche 3"));
 		Assert.Equal(0f, Get<WaveController>("Niveau 1/Fugue/Onde").GetCurrentScale());
