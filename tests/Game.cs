@@ -27,6 +27,8 @@ public abstract class Game : IDisposable
 	{
 		Program.Execute("release");
 		Directory.Delete(saves, true);
+		// No script threw on the way.
+		Assert.Empty(Host.Errors);
 	}
 
 	// The player's commands, as typed into the example host.
