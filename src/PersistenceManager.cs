@@ -20,21 +20,13 @@ public class PersistenceManager : MonoBehaviour
 
 	public int[,] GetMainWorldsSave()
 	{
-		if (ES2.Exists("save?tag=mainWorlds"))
-		{
-			return ES2.Load2DArray<int>("save?tag=mainWorlds");
-		}
-		return new int[8, 10];
+		return LoadGrid("save?tag=mainWorlds", 8, 10);
 	}
 
 	// All false without a save, so the first visit of the world choice reveals world 1.
 	public bool[] GetMainWorldsUnlock()
 	{
-		if (ES2.Exists("save?tag=worldsUnlock"))
-		{
-			return ES2.LoadArray<bool>("save?tag=worldsUnlock");
-		}
-		return new bool[8];
+		return LoadFlags("save?tag=worldsUnlock", 8);
 	}
 
 	public void SaveWorldsUnlock(bool[] worldsUnlock)
@@ -45,41 +37,25 @@ public class PersistenceManager : MonoBehaviour
 	// Same rule as WorldChoiceMenuController.UnlockWorlds: no level of the main world left at 0.
 	public bool IsBonusUnlocked(int mainWorld)
 	{
-		int[,] mainWorldsSave = GetMainWorldsSave();
-		for (int j = 0; j < mainWorldsSave.GetLength(1); j++)
-		{
-			if (mainWorldsSave[mainWorld, j] == 0)
-			{
-				return false;
-			}
-		}
-		return true;
+		return NoLevelUnplayed(GetMainWorldsSave(), mainWorld);
 	}
 
 	public bool IsBonusNew(int bonus)
 	{
-		return IsBonusUnlocked(bonus / 2) && !GetBonusWorldsChecked()[bonus];
+		return IsBonusUnlocked(bonus / 2) && !LoadFlags("save?tag=bonusWorldsChecked", 16)[bonus];
 	}
 
 	// Records that the bonus world was started.
 	public void CheckBonusWorld(int bonus)
 	{
-		bool[] bonusWorldsChecked = GetBonusWorldsChecked();
+		bool[] bonusWorldsChecked = LoadFlags("save?tag=bonusWorldsChecked", 16);
 		bonusWorldsChecked[bonus] = true;
 		ES2.Save(bonusWorldsChecked, "save?tag=bonusWorldsChecked");
 	}
 
 	public bool IsBonusFinished(int bonus)
 	{
-		int[,] bonusWorldsSave = GetBonusWorldsSave();
-		for (int j = 0; j < bonusWorldsSave.GetLength(1); j++)
-		{
-			if (bonusWorldsSave[bonus, j] == 0)
-			{
-				return false;
-			}
-		}
-		return true;
+		return NoLevelUnplayed(GetBonusWorldsSave(), bonus);
 	}
 
 	public int GetBonusLevelState(int bonus, int level)
@@ -89,19 +65,36 @@ public class PersistenceManager : MonoBehaviour
 
 	private int[,] GetBonusWorldsSave()
 	{
-		if (ES2.Exists("save?tag=bonusWorlds"))
-		{
-			return ES2.Load2DArray<int>("save?tag=bonusWorlds");
-		}
-		return new int[16, 5];
+		return LoadGrid("save?tag=bonusWorlds", 16, 5);
 	}
 
-	private bool[] GetBonusWorldsChecked()
+	private static bool NoLevelUnplayed(int[,] save, int world)
 	{
-		if (ES2.Exists("save?tag=bonusWorldsChecked"))
+		for (int j = 0; j < save.GetLength(1); j++)
 		{
-			return ES2.LoadArray<bool>("save?tag=bonusWorldsChecked");
+			if (save[world, j] == 0)
+			{
+				return false;
+			}
 		}
-		return new bool[16];
+		return true;
+	}
+
+	private static int[,] LoadGrid(string path, int worlds, int levels)
+	{
+		if (ES2.Exists(path))
+		{
+			return ES2.Load2DArray<int>(path);
+		}
+		return new int[worlds, levels];
+	}
+
+	private static bool[] LoadFlags(string path, int count)
+	{
+		if (ES2.Exists(path))
+		{
+			return ES2.LoadArray<bool>(path);
+		}
+		return new bool[count];
 	}
 }
