@@ -213,7 +213,7 @@ public static class Program
 			s.Append(" image " + (image.sprite == null ? "none" : image.sprite.name) + " " + Col(image.color));
 		SpriteRenderer sprite = go.GetComponent<SpriteRenderer>();
 		if (sprite != null)
-			s.Append(" sprite " + Col(sprite.color));
+			s.Append(" sprite " + Col(sprite.color) + (sprite.enabled ? "" : " not drawn"));
 		Selectable selectable = go.GetComponent<Selectable>();
 		if (selectable != null)
 			s.Append(selectable.interactable ? " interactable" : " not interactable");
