@@ -30,9 +30,7 @@ public static class MenuScenes
 
 		splash.resetToggle = Scenes.Add<Toggle>(Scenes.Ui("Reset", canvas.transform));
 		splash.resetText = Label("ResetText", splash.resetToggle.transform);
-		GameObject submit = Scenes.Ui("Submit", canvas.transform);
-		Scenes.Add<Button>(submit);
-		splash.submitText = Label("SubmitText", submit.transform);
+		splash.submitText = Label("SubmitText", Scenes.Ui("Submit", canvas.transform).transform);
 	}
 
 	// A RadioGroup with one RadioButton (Image, child Text) per name, indexes from 0, the first selected.
@@ -96,7 +94,7 @@ public static class MenuScenes
 	{
 		TitleMusicController music = Scenes.Obj<TitleMusicController>("Music");
 		AudioSource[] sources = new[] { "TitleTheme", "Unlock", "Bell", "LaunchGame", "Click1", "Click2" }
-			.Select(n => Sound(n, music.transform)).ToArray();
+			.Select(n => Scenes.Sound(n, music.transform)).ToArray();
 		music.titleTheme = sources[0];
 		music.unlockSE = sources[1];
 		music.bellAudioSource = sources[2];
@@ -112,9 +110,8 @@ public static class MenuScenes
 		title.spriteTitre = SpriteObj("Titre", null, new Vector3(0, 2, 0));
 		title.spriteTitreDecors1 = SpriteObj("TitreDecors1", null, new Vector3(-3, 2, 0));
 		title.spriteTitreDecors2 = SpriteObj("TitreDecors2", null, new Vector3(3, 2, 0));
-		title.spriteFugue = SpriteObj("Fugue", null, new Vector3(0, -1, 0));
-		title.fugueAnimator = Scenes.Add<Animator>(title.spriteFugue.gameObject);
-		Scenes.Add<TitleBlinkController>(title.spriteFugue.gameObject);
+		title.fugueAnimator = Scenes.Obj<Animator>("Fugue", null, new Vector3(0, -1, 0));
+		Scenes.Add<TitleBlinkController>(title.fugueAnimator.gameObject);
 
 		GameObject rings = Scenes.Obj("Anneaux");
 		foreach (string ring in new[] { "tour", "anneau1", "anneau2", "anneau3" })
@@ -151,12 +148,9 @@ public static class MenuScenes
 		menu.worldsImages = Scenes.BlankSprites(WorldChoiceScenes.Length);
 		menu.sceneNames = WorldChoiceScenes;
 
-		GameObject start = Group("StartButton", t);
-		Scenes.Add<Button>(start);
-		menu.startButton = start;
-		menu.startButtonText = Label("StartButtonText", start.transform);
+		menu.startButton = Group("StartButton", t);
+		menu.startButtonText = Label("StartButtonText", menu.startButton.transform);
 		menu.returnButton = Group("ReturnButton", t);
-		Scenes.Add<Button>(menu.returnButton);
 		menu.leftArrowButton = Scenes.Add<Button>(Group("LeftArrow", t));
 		menu.rightArrowButton = Scenes.Add<Button>(Group("RightArrow", t));
 
@@ -198,7 +192,6 @@ public static class MenuScenes
 		menu.titlePanel = Scenes.Ui("BonusTitlePanel", t);
 		menu.validationCanvasAnimator = Anim("BonusValidation", t);
 		menu.startButton = Scenes.Ui("BonusStartButton", menu.validationCanvasAnimator.transform);
-		Scenes.Add<Button>(menu.startButton);
 		menu.startButtonText = Label("BonusStartButtonText", menu.startButton.transform);
 		menu.fugue = Scenes.Add<Image>(Scenes.Ui("BonusFugue", t));
 
@@ -251,7 +244,7 @@ public static class MenuScenes
 	{
 		Scenes.Obj<SettingsManager>("SettingsManager");
 		MusicManager music = Scenes.Obj<MusicManager>("MusicManager");
-		music.music = Sound("IntroMusic", music.transform);
+		music.music = Scenes.Sound("IntroMusic", music.transform);
 		music.playOnStart = false;
 
 		Camera main = Cam("Camera", new Vector3(0, 0, -10));
@@ -284,8 +277,7 @@ public static class MenuScenes
 		}
 
 		BellButtonEvents bell = Scenes.Add<BellButtonEvents>(Scenes.Ui("BellButton", canvas.transform));
-		Scenes.Add<Button>(bell.gameObject);
-		bell.soundEffectSource = Sound("BellSound", bell.transform);
+		bell.soundEffectSource = Scenes.Sound("BellSound", bell.transform);
 		bell.circleSprite = Scenes.Add<Image>(Scenes.Ui("BellCircle", bell.transform));
 		bell.circleOpacityAnimation = Curve(1, 0);
 		bell.circleScaleAnimation = Curve(1, 2);
@@ -329,13 +321,6 @@ public static class MenuScenes
 		GameObject go = Scenes.Ui(name, parent);
 		Scenes.Add<CanvasGroup>(go);
 		return go;
-	}
-
-	static AudioSource Sound(string name, Transform parent)
-	{
-		AudioSource source = Scenes.Obj<AudioSource>(name, parent);
-		source.playOnAwake = false;
-		return source;
 	}
 
 	static SpriteRenderer SpriteObj(string name, Transform parent, Vector3 position)

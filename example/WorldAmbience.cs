@@ -28,10 +28,8 @@ public static class WorldAmbience
 
 		GameObject lamp = Scenes.Obj("Reverbere", level1, near1);
 		Scenes.Add<ReverbereTest>(lamp);
-		Scenes.Obj<SpriteRenderer>("halo", lamp.transform, near1);
-		Scenes.Obj<MeshRenderer>("Lumière lampe", lamp.transform, near1);
-		Scenes.Obj<Light>("Point light", lamp.transform, near1);
-		Scenes.Obj<Light>("Spotlight", lamp.transform, near1).type = LightType.Spot;
+		foreach (string light in new[] { "halo", "Lumière lampe", "Point light", "Spotlight" })
+			Scenes.Obj(light, lamp.transform, near1);
 
 		// A train crossing behind the first level of play only, its smoke hidden in the tunnel.
 		StarTrainsManager trains = Scenes.Obj<StarTrainsManager>("Trains");
@@ -65,7 +63,7 @@ public static class WorldAmbience
 		Scenes.Add<Rigidbody>(Scenes.Obj<WindTarget>("Drapeau", level1, level1.position + new Vector3(2f, 0f, 3f)).gameObject);
 
 		Scenes.Obj<LampionController>("Lampion", level1, near1);
-		Scenes.Obj<ClockHandsController>("Aiguille", Scenes.Obj("Horloge", level2, near2).transform, near2).rotation = new Vector3(0f, 0f, 1f);
+		Scenes.Obj<ClockHandsController>("Aiguille", level2, near2).rotation = new Vector3(0f, 0f, 1f);
 		Scenes.Obj<FloatingBlock>("Bloc flottant", level2, near2);
 		Scenes.Obj<LightFlickering>("Lueur", level1, near1);
 
@@ -87,13 +85,13 @@ public static class WorldAmbience
 		WorldScenes.Particles("Reflet 1", reflections.transform);
 		WorldScenes.Particles("Reflet 2", reflections.transform);
 
-		Scenes.Obj<TempleFogManager>("Brume", level2, near2).fogLayer = Prefab<SpriteRenderer>("Couche de brume");
+		Scenes.Obj<TempleFogManager>("Brume", level2, near2).fogLayer = Prefab("Couche de brume");
 
 		GameObject candles = Scenes.Obj("Bougies", level2, near2);
 		Scenes.Obj("Lueurs", candles.transform, near2);
 		CandleController candle = Scenes.Obj<CandleController>("Bougie", candles.transform, near2);
-		candle.flamePrefab = Prefab<SpriteRenderer>("Flamme");
-		candle.lightPrefab = Prefab<Light>("Lueur de bougie");
+		candle.flamePrefab = Prefab("Flamme");
+		candle.lightPrefab = Prefab("Lueur de bougie");
 
 		Scenes.Obj<IceLightRotater>("Lumiere glace", level2, near2).speedCurve = AnimationCurve.Linear(0f, 0f, 1f, 1f);
 
@@ -123,9 +121,9 @@ public static class WorldAmbience
 	}
 
 	// A prefab: an object out of the scene, copied by the scripts.
-	static GameObject Prefab<T>(string name) where T : Component
+	static GameObject Prefab(string name)
 	{
-		GameObject go = Scenes.Obj<T>(name).gameObject;
+		GameObject go = Scenes.Obj(name);
 		Host.RegisterResource("Prefabs/" + name, go);
 		return go;
 	}

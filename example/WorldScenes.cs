@@ -238,7 +238,7 @@ public static class WorldScenes
 		fugue.descentPS = Particles("descente", root.transform);
 		fugue.disappearPS = Particles("disparition", root.transform);
 		fugue.clickPS = Particles("clic", root.transform);
-		fugue.clickSE = Sound("clic Fugue", root.transform);
+		fugue.clickSE = Scenes.Sound("clic Fugue", root.transform);
 		fugue.onde = wave;
 		fugue.modele = modele;
 		fugue.rootObject = root.transform;
@@ -255,7 +255,6 @@ public static class WorldScenes
 		GameObject onde = Scenes.Obj("Onde", parent, position);
 		WaveController wave = Scenes.Add<WaveController>(onde);
 		wave.waveSound = Scenes.Add<AudioSource>(onde);
-		wave.waveSound.playOnAwake = false;
 		wave.modelAnimator = modelAnimator;
 		wave.launchWithFugue = launchWithFugue;
 
@@ -306,12 +305,12 @@ public static class WorldScenes
 			Scenes.Add<Animator>(item.model);
 		}
 		item.particleSystem = Particles("particules", controller.transform).gameObject;
-		item.soundEffect = Sound(name, controller.transform).gameObject;
+		item.soundEffect = Scenes.Sound(name, controller.transform).gameObject;
 
 		switch (type)
 		{
 			case GameplayItem.Type.Silencieux:
-				item.soundEffect2 = Sound(name + " (muet)", controller.transform).gameObject;
+				item.soundEffect2 = Scenes.Sound(name + " (muet)", controller.transform).gameObject;
 				item.redPS = Particles("rouge", controller.transform);
 				item.bluePS = Particles("bleu", controller.transform);
 				GameObject orb = Scenes.Obj("Orbe", controller.transform, high);
@@ -338,7 +337,7 @@ public static class WorldScenes
 			item.iceMeshRenderer = Scenes.Obj<MeshRenderer>("Glace", controller.transform, high);
 			item.iceParticleSystem = Particles("glace", controller.transform);
 			item.iceParticleSystem2 = Particles("glace 2", controller.transform);
-			item.iceSound = Sound(name + " (glace)", controller.transform);
+			item.iceSound = Scenes.Sound(name + " (glace)", controller.transform);
 		}
 		if (layout.movable)
 			MovableIcon(root.transform, position);
@@ -360,10 +359,9 @@ public static class WorldScenes
 	{
 		MusicManager music = Scenes.Obj<MusicManager>("Musique");
 		music.music = Scenes.Add<AudioSource>(music.gameObject);
-		music.music.playOnAwake = false;
 		music.music.loop = true;
-		music.finalTheme = Sound("Theme final", music.transform);
-		music.sounds = new[] { Sound("level win", music.transform), Sound("level error", music.transform) };
+		music.finalTheme = Scenes.Sound("Theme final", music.transform);
+		music.sounds = new[] { Scenes.Sound("level win", music.transform), Scenes.Sound("level error", music.transform) };
 	}
 
 	// The rig (moved by WorldManager) on the level's centre, pitched 60 degrees down so that the panner's moves in
@@ -391,18 +389,14 @@ public static class WorldScenes
 		Scenes.Add<CameraPanner>(go);
 		Scenes.Add<Blur>(go).enabled = false;
 
-		SpriteRenderer veil = Scenes.Obj<SpriteRenderer>("Overlay", go.transform, go.transform.TransformPoint(new Vector3(0f, 0f, 0.5f)));
-		veil.color = Color.black;
-		Scenes.Add<OverlayController>(veil.gameObject).veil = veil;
+		Scenes.Overlay(camera);
 
 		DragHandleController handle = Scenes.Obj<DragHandleController>("Poignee", go.transform, go.transform.position);
 		Scenes.Add<Animator>(handle.gameObject);
 		Scenes.Add<LineRenderer>(handle.gameObject).SetVertexCount(2);
-		Scenes.Obj<SpriteRenderer>("extrémité 1", handle.transform);
-		Scenes.Obj<SpriteRenderer>("extrémité 2", handle.transform);
-		GameObject indicator = Scenes.Obj<SpriteRenderer>("HoveredTileIndicator").gameObject;
-		Scenes.Add<HoveredIndicatorController>(indicator);
-		Host.RegisterResource("Prefabs/HoveredTileIndicator", indicator);
+		Scenes.Obj("extrémité 1", handle.transform);
+		Scenes.Obj("extrémité 2", handle.transform);
+		Host.RegisterResource("Prefabs/HoveredTileIndicator", Scenes.Obj<HoveredIndicatorController>("HoveredTileIndicator").gameObject);
 	}
 
 	// "Canvas": level text, in-game buttons, next button, the bells list; the intro and conclusion of a Normal world.
@@ -415,11 +409,8 @@ public static class WorldScenes
 
 		IngameMenuController menu = Scenes.Add<IngameMenuController>(canvas);
 		menu.ingameButtons = Scenes.Ui("Boutons", canvas.transform);
-		Scenes.Add<Button>(Scenes.Ui("Rejouer", menu.ingameButtons.transform));
-		Scenes.Add<Button>(Scenes.Ui("Passer", menu.ingameButtons.transform));
 		menu.ingameButtons.SetActive(false);
 		menu.nextButton = Scenes.Ui("Suivant", canvas.transform);
-		Scenes.Add<Button>(menu.nextButton);
 		menu.nextButton.SetActive(false);
 
 		GameObject list = Scenes.Ui("Liste cloches", canvas.transform);
@@ -446,9 +437,9 @@ public static class WorldScenes
 				.Select(i => Scenes.Add<Image>(Scenes.Ui("Jeton " + i, tokens.transform))).ToArray();
 			foreach (Image token in tokens.tokens)
 				token.gameObject.SetActive(false);
-			tokens.tokenDone = Named(Scenes.BlankSprite(), "done");
-			tokens.tokenSkipped = Named(Scenes.BlankSprite(), "skipped");
-			tokens.tokenNotPlayed = Named(Scenes.BlankSprite(), "not played");
+			tokens.tokenDone = Scenes.BlankSprite(name: "done");
+			tokens.tokenSkipped = Scenes.BlankSprite(name: "skipped");
+			tokens.tokenNotPlayed = Scenes.BlankSprite(name: "not played");
 			world.conclusionTokensManager = tokens;
 		}
 		return bellsList;
@@ -462,12 +453,6 @@ public static class WorldScenes
 		Particles("Particules conclusion", level).gameObject.tag = "ConclusionElement";
 	}
 
-	static Sprite Named(Sprite sprite, string name)
-	{
-		sprite.name = name;
-		return sprite;
-	}
-
 	// A particle system that plays when a script says so.
 	internal static ParticleSystem Particles(string name, Transform parent)
 	{
@@ -476,13 +461,5 @@ public static class WorldScenes
 		ps.loop = false;
 		ps.duration = 1f;
 		return ps;
-	}
-
-	// A sound, heard (traced) under its object's name.
-	internal static AudioSource Sound(string name, Transform parent)
-	{
-		AudioSource sound = Scenes.Obj<AudioSource>(name, parent, parent != null ? parent.position : Vector3.zero);
-		sound.playOnAwake = false;
-		return sound;
 	}
 }

@@ -26,7 +26,6 @@ namespace UnityEngine
 
 	public static class Application
 	{
-		public static string loadedLevelName { get; internal set; } = "";
 		public static int loadedLevel { get; internal set; } = -1;
 
 		public static void LoadLevel(string name)
@@ -99,15 +98,9 @@ namespace UnityEngine
 	// Assets the host registered with Host.RegisterResource.
 	public static class Resources
 	{
-		public static Object Load(string path)
-		{
-			return Host.resources.TryGetValue(path, out Object o) ? o : null;
-		}
-
 		public static Object Load(string path, Type systemTypeInstance)
 		{
-			Object o = Load(path);
-			return o != null && systemTypeInstance.IsInstanceOfType(o) ? o : null;
+			return Host.resources.TryGetValue(path, out Object o) && o != null && systemTypeInstance.IsInstanceOfType(o) ? o : null;
 		}
 	}
 

@@ -1,4 +1,5 @@
-// Stand-in for Unity's engine (inspector and component attributes): markers only, read by nothing but AddComponent.
+// Stand-in for Unity's engine (inspector and component attributes): markers only; AddComponent reads RequireComponent,
+// Instantiate reads SerializeField.
 using System;
 
 namespace UnityEngine

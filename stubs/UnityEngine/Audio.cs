@@ -1,22 +1,12 @@
-// Stand-in for Unity's engine (UnityEngine.AudioSource, AudioClip): nothing heard, Play is traced; time runs while playing.
+// Stand-in for Unity's engine (UnityEngine.AudioSource): no clips, nothing heard; Play is traced and time runs
+// until Stop (so nothing plays on awake and nothing ends by itself).
 using System;
 
 namespace UnityEngine
 {
-	public sealed class AudioClip : Object
-	{
-		public float length { get; }
-
-		AudioClip()
-		{
-		}
-	}
-
 	public sealed class AudioSource : Behaviour
 	{
-		public AudioClip clip;
 		public bool loop;
-		public bool playOnAwake = true;
 		float volumeField = 1f;
 		[NonSerialized] bool playing, paused;
 		[NonSerialized] float timeField;
@@ -43,7 +33,7 @@ namespace UnityEngine
 			paused = false;
 			timeField = 0f;
 			Host.playing.Add(this);
-			Host.Trace("sound " + (clip != null && !string.IsNullOrEmpty(clip.name) ? clip.name : name));
+			Host.Trace("sound " + name);
 		}
 
 		public void Stop()
@@ -58,12 +48,6 @@ namespace UnityEngine
 			paused = playing;
 		}
 
-		internal override void EngineEnable()
-		{
-			if (playOnAwake && clip != null)
-				Play();
-		}
-
 		internal override void EngineDisable()
 		{
 			Stop();
@@ -71,17 +55,8 @@ namespace UnityEngine
 
 		internal override void EngineTick(float dt)
 		{
-			if (!playing || paused)
-				return;
-			timeField += dt;
-			float length = clip != null ? clip.length : 0f;
-			if (length > 0f && timeField >= length)
-			{
-				if (loop)
-					timeField %= length;
-				else
-					Stop();
-			}
+			if (playing && !paused)
+				timeField += dt;
 		}
 	}
 }

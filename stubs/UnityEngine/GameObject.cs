@@ -12,11 +12,6 @@ namespace UnityEngine
 		Transform transformField;
 
 		public string tag = "Untagged";
-		public int layer;
-
-		public GameObject() : this("New Game Object")
-		{
-		}
 
 		public GameObject(string name, params Type[] components)
 		{
@@ -138,12 +133,7 @@ namespace UnityEngine
 
 		public T GetComponentInChildren<T>()
 		{
-			return GetComponentInChildren<T>(false);
-		}
-
-		public T GetComponentInChildren<T>(bool includeInactive)
-		{
-			T[] all = GetComponentsInChildren<T>(includeInactive);
+			T[] all = GetComponentsInChildren<T>(false);
 			return all.Length > 0 ? all[0] : default(T);
 		}
 
@@ -174,26 +164,16 @@ namespace UnityEngine
 
 		public void SendMessage(string methodName, object value)
 		{
-			SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-		}
-
-		public void SendMessage(string methodName, object value, SendMessageOptions options)
-		{
-			if (!Messages.Send(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
+			if (!Messages.Send(this, methodName, value))
 				Debug.LogError("SendMessage " + methodName + " has no receiver on " + name);
 		}
 
-		public void BroadcastMessage(string methodName)
-		{
-			BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-		}
-
 		// This object and its children active in the hierarchy.
-		public void BroadcastMessage(string methodName, object value, SendMessageOptions options)
+		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
 		{
 			bool received = false;
-			foreach (GameObject go in GetComponentsInChildren<Transform>().ConvertAll(t => t.gameObject))
-				received |= Messages.Send(go, methodName, value);
+			foreach (Transform t in GetComponentsInChildren<Transform>())
+				received |= Messages.Send(t.gameObject, methodName, value);
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("BroadcastMessage " + methodName + " has no receiver on " + name);
 		}
@@ -227,14 +207,6 @@ namespace UnityEngine
 		internal bool IsLive
 		{
 			get { return !destroyed && inScene && activeInHierarchy; }
-		}
-	}
-
-	static class ArrayExtensions
-	{
-		internal static List<TOut> ConvertAll<TIn, TOut>(this TIn[] a, Converter<TIn, TOut> f)
-		{
-			return new List<TIn>(a).ConvertAll(f);
 		}
 	}
 }

@@ -41,16 +41,6 @@ namespace UnityEngine
 			Console.Error.WriteLine("Exception in " + where + ": " + e);
 		}
 
-		// Runs build with Awake held back (as the fields of a scene are set before Awake), then Awake and
-		// OnEnable on the active objects in creation order.
-		public static void Build(Action build)
-		{
-			using (HoldAwake())
-				build();
-			foreach (GameObject go in objects.ToArray())
-				RefreshSelf(go);
-		}
-
 		internal static IDisposable HoldAwake()
 		{
 			hold++;
@@ -173,12 +163,14 @@ namespace UnityEngine
 				foreach (GameObject go in objects.ToArray())
 					if (!go.destroyed && go.inScene && go.transform.parent == null)
 						DestroyNow(go);
-				Application.loadedLevelName = name;
 				Application.loadedLevel = Array.IndexOf(BuildScenes ?? new string[0], name);
+				// Awake is held back while the scene is built (as the fields of a scene are set before Awake),
+				// then Awake and OnEnable run on the active objects in creation order.
 				using (HoldAwake())
 					SceneLoader?.Invoke(name);
 				Trace("scene " + name + " loaded");
-				Build(() => { });
+				foreach (GameObject go in objects.ToArray())
+					RefreshSelf(go);
 			}
 			finally
 			{
@@ -316,7 +308,6 @@ namespace UnityEngine
 			PlayerPrefs.DeleteAll();
 			QualitySettings.level = 3;
 			RenderSettings.ambientLight = new Color(0.2f, 0.2f, 0.2f, 1f);
-			Application.loadedLevelName = "";
 			Application.loadedLevel = -1;
 		}
 	}

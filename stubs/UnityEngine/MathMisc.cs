@@ -138,11 +138,6 @@ namespace UnityEngine
 		{
 			return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
 		}
-
-		public override string ToString()
-		{
-			return string.Format(CultureInfo.InvariantCulture, "(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height);
-		}
 	}
 
 	public struct Bounds
@@ -159,11 +154,6 @@ namespace UnityEngine
 		public Vector3 size
 		{
 			get { return extents * 2f; }
-		}
-
-		public override string ToString()
-		{
-			return "Center: " + center + ", Extents: " + extents;
 		}
 	}
 
@@ -191,11 +181,6 @@ namespace UnityEngine
 		public Vector3 GetPoint(float distance)
 		{
 			return m_Origin + m_Direction * distance;
-		}
-
-		public override string ToString()
-		{
-			return "Origin: " + m_Origin + ", Dir: " + m_Direction;
 		}
 	}
 

@@ -15,8 +15,6 @@ namespace UnityEngine
 			this.y = y;
 		}
 
-		public static Vector2 one { get { return new Vector2(1f, 1f); } }
-
 		public float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
 
 		public static Vector2 Scale(Vector2 a, Vector2 b)

@@ -114,7 +114,6 @@ namespace UnityEngine
 		{
 			var go = new GameObject(src.name, src.transform is RectTransform ? new[] { typeof(RectTransform) } : new Type[0]);
 			go.tag = src.tag;
-			go.layer = src.layer;
 			go.activeSelfField = src.activeSelf;
 			map[src] = go;
 			map[src.transform] = go.transform;

@@ -9,19 +9,15 @@ namespace UnityEngine
 	{
 		public bool isTrigger;
 
-		internal virtual Vector3 LocalCenter
-		{
-			get { return Vector3.zero; }
-		}
-
 		internal virtual float LocalRadius
 		{
 			get { return 0.5f; }
 		}
 
+		// Centred on the transform.
 		internal Vector3 WorldCenter
 		{
-			get { return transform.TransformPoint(LocalCenter); }
+			get { return transform.position; }
 		}
 
 		internal float WorldRadius
@@ -35,16 +31,10 @@ namespace UnityEngine
 
 	}
 
-	// A sphere or a capsule: its centre and radius.
+	// A sphere or a capsule: its radius.
 	public abstract class RoundCollider : Collider
 	{
-		public Vector3 center;
 		public float radius = 0.5f;
-
-		internal override Vector3 LocalCenter
-		{
-			get { return center; }
-		}
 
 		internal override float LocalRadius
 		{
@@ -60,60 +50,39 @@ namespace UnityEngine
 	{
 	}
 
-	// Taken as a sphere of half its largest side.
+	// Its default unit cube, taken as a sphere of radius 0.5.
 	public sealed class BoxCollider : Collider
 	{
-		public Vector3 center;
-		public Vector3 size = Vector3.one;
-
-		internal override Vector3 LocalCenter
-		{
-			get { return center; }
-		}
-
-		internal override float LocalRadius
-		{
-			get { return 0.5f * Mathf.Max(Mathf.Abs(size.x), Mathf.Max(Mathf.Abs(size.y), Mathf.Abs(size.z))); }
-		}
 	}
 
 	public enum ForceMode
 	{
 		Force,
-		Impulse = 1,
-		VelocityChange = 2,
-		Acceleration = 5
+		VelocityChange = 2
 	}
 
-	// Keeps its velocities; nothing moves by itself.
+	// Keeps its velocities; nothing moves by itself. Its mass is 1.
 	public sealed class Rigidbody : Component
 	{
 		public bool isKinematic;
-		public float mass = 1f;
 		public Vector3 velocity;
 		public Vector3 angularVelocity;
 
-		static Vector3 Change(Vector3 v, float mass, ForceMode mode)
+		static Vector3 Change(Vector3 v, ForceMode mode)
 		{
-			switch (mode)
-			{
-				case ForceMode.Force: return v * Time.deltaTime / mass;
-				case ForceMode.Acceleration: return v * Time.deltaTime;
-				case ForceMode.Impulse: return v / mass;
-				default: return v;
-			}
+			return mode == ForceMode.Force ? v * Time.deltaTime : v;
 		}
 
 		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
 		{
 			if (!isKinematic)
-				velocity += Change(force, mass, mode);
+				velocity += Change(force, mode);
 		}
 
 		public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force)
 		{
 			if (!isKinematic)
-				angularVelocity += Change(torque, mass, mode);
+				angularVelocity += Change(torque, mode);
 		}
 	}
 

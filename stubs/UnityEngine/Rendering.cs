@@ -66,8 +66,7 @@ namespace UnityEngine
 	public sealed class LineRenderer : Renderer
 	{
 		public readonly List<Vector3> positions = new List<Vector3>();
-		public Color startColor = Color.white;
-		public Color endColor = Color.white;
+		public Color startColor = Color.white, endColor = Color.white;
 
 		public void SetVertexCount(int count)
 		{
@@ -103,19 +102,16 @@ namespace UnityEngine
 
 	public sealed class Material : Object
 	{
-		public Shader shader;
 		public int renderQueue = 2000;
 		readonly Dictionary<string, object> properties = new Dictionary<string, object>();
 
 		public Material(Shader shader)
 		{
-			this.shader = shader;
 		}
 
 		public Material(Material source)
 		{
 			name = source.name;
-			shader = source.shader;
 			renderQueue = source.renderQueue;
 			properties = new Dictionary<string, object>(source.properties);
 		}
@@ -222,39 +218,24 @@ namespace UnityEngine
 
 	public class Texture : Object
 	{
-		public virtual int width { get; set; }
-		public virtual int height { get; set; }
 	}
 
 	public sealed class Texture2D : Texture
 	{
 		public Texture2D(int width, int height)
 		{
-			this.width = width;
-			this.height = height;
 		}
 	}
 
 	public sealed class RenderTexture : Texture
 	{
-		public int depth;
-
 		public RenderTexture(int width, int height, int depth)
 		{
-			this.width = width;
-			this.height = height;
-			this.depth = depth;
 		}
 
 		public bool isPowerOfTwo
 		{
-			get { return Pow2(width) && Pow2(height); }
 			set { }
-		}
-
-		static bool Pow2(int n)
-		{
-			return n > 0 && (n & (n - 1)) == 0;
 		}
 
 		public bool Create()
@@ -269,8 +250,6 @@ namespace UnityEngine
 
 	public sealed class Sprite : Object
 	{
-		public Texture2D texture { get; private set; }
-		public Rect rect { get; private set; }
 		public Bounds bounds { get; private set; }
 
 		Sprite()
@@ -282,14 +261,13 @@ namespace UnityEngine
 		{
 			var size = new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0f);
 			var center = new Vector3((0.5f - pivot.x) * size.x, (0.5f - pivot.y) * size.y, 0f);
-			return new Sprite { texture = texture, rect = rect, bounds = new Bounds(center, size) };
+			return new Sprite { bounds = new Bounds(center, size) };
 		}
 	}
 
 	public enum LightType
 	{
-		Spot,
-		Directional,
+		Directional = 1,
 		Point
 	}
 

@@ -79,7 +79,7 @@ namespace UnityEngine
 		public Transform parent
 		{
 			get { return parentField; }
-			set { SetParent(value, true); }
+			set { SetParent(value); }
 		}
 
 		public Transform root
@@ -87,12 +87,8 @@ namespace UnityEngine
 			get { return parentField == null ? this : parentField.root; }
 		}
 
-		public void SetParent(Transform parent)
-		{
-			SetParent(parent, true);
-		}
-
-		public void SetParent(Transform newParent, bool worldPositionStays)
+		// The world position, rotation and scale stay.
+		public void SetParent(Transform newParent)
 		{
 			if (newParent == parentField)
 				return;
@@ -101,13 +97,10 @@ namespace UnityEngine
 			SetParentRaw(newParent);
 			if (newParent != null && !newParent.gameObject.inScene)
 				Host.LeaveScene(gameObject);
-			if (worldPositionStays)
-			{
-				position = pos;
-				rotation = rot;
-				Vector3 ps = parentField == null ? Vector3.one : parentField.lossyScale;
-				localScaleField = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
-			}
+			position = pos;
+			rotation = rot;
+			Vector3 ps = parentField == null ? Vector3.one : parentField.lossyScale;
+			localScaleField = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
 			Host.Refresh(gameObject);
 		}
 
@@ -234,7 +227,6 @@ namespace UnityEngine
 	public sealed class RectTransform : Transform
 	{
 		Vector2 sizeDeltaField = new Vector2(100f, 100f);
-		public Vector2 pivot = new Vector2(0.5f, 0.5f);
 
 		internal RectTransform()
 		{
@@ -243,7 +235,6 @@ namespace UnityEngine
 		internal void CopyRect(RectTransform src)
 		{
 			sizeDeltaField = src.sizeDeltaField;
-			pivot = src.pivot;
 		}
 
 		public Vector2 anchoredPosition
@@ -258,14 +249,15 @@ namespace UnityEngine
 			set { sizeDeltaField = value; }
 		}
 
+		// The pivot is the centre.
 		public Vector2 offsetMin
 		{
-			get { return anchoredPosition - Vector2.Scale(sizeDeltaField, pivot); }
+			get { return anchoredPosition - sizeDeltaField * 0.5f; }
 			set
 			{
 				Vector2 d = value - offsetMin;
 				sizeDeltaField -= d;
-				anchoredPosition += Vector2.Scale(d, Vector2.one - pivot);
+				anchoredPosition += d * 0.5f;
 			}
 		}
 	}
