@@ -17,10 +17,16 @@ public class ConclusionTokensManager : MonoBehaviour
 	public Sprite tokenNotPlayed;
 
 	/// <summary>
-	/// World n is row n - 1 of the save; a cell is 0 unplayed, 1 skipped, 2 succeeded.
+	/// World n is row n - 1 of the save; a cell is 0 unplayed, 1 skipped, 2 succeeded. World 0 (no
+	/// world chosen) has no row, as in WorldManager.SaveCurrentLevel: no token is shown.
 	/// </summary>
 	public void SetTokens(int[,] mainWorldsSave, int world)
 	{
+		if (world < 1)
+		{
+			return;
+		}
+
 		for (int i = 0; i < tokens.Length; i++)
 		{
 			int state = mainWorldsSave[world - 1, i];

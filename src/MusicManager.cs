@@ -67,10 +67,6 @@ public class MusicManager : MonoBehaviour
 		}
 		music.volume = currentVolume = targetVolume = fullVolume;
 
-		if (sounds == null)
-		{
-			sounds = new AudioSource[0];
-		}
 		soundsStartVolumes = new float[sounds.Length];
 		for (int i = 0; i < sounds.Length; i++)
 		{

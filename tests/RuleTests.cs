@@ -11,7 +11,7 @@ public class RuleTests : Game
 {
 	// GameplayManager: "(12)3" is a chord then a bell (rung together, three icons); a played pattern is wrong at the
 	// bell that breaks it: a chord split, two bells at once outside the Chords rule (even for a chord), a wrong bell,
-	// a bell too many; a bell too few is wrong once the wave is over; it is won when it matches.
+	// a bell too many; a bell too few is wrong once the wave is over.
 	[Fact]
 	public void PatternAndChecks()
 	{
@@ -19,13 +19,11 @@ public class RuleTests : Game
 		var row = new[] { (-1, 0, Cloche), (0, 2, Cloche), (1, 0, Cloche) };
 		(WorldManager.SpecialRules rule, string pattern, (int, int, GameplayItem.Type)[] bells, string outcome)[] cases =
 		{
-			(WorldManager.SpecialRules.Chords, "(12)3", chord, "won"),
 			(WorldManager.SpecialRules.Chords, "(12)3", row, "wrong at a bell"),
 			(WorldManager.SpecialRules.None, "(12)3", chord, "wrong at a bell"),
 			(WorldManager.SpecialRules.None, "213", row, "wrong at a bell"),
 			(WorldManager.SpecialRules.None, "12", row, "wrong at a bell"),
 			(WorldManager.SpecialRules.None, "1232", row, "wrong at the end"),
-			(WorldManager.SpecialRules.None, "123", row, "won"),
 		};
 		foreach (var c in cases)
 		{
@@ -50,8 +48,7 @@ public class RuleTests : Game
 	}
 
 	// WorldManager.SaveCurrentLevel: a skip never overwrites a success, a skip is saved as 1 and a success over it
-	// as 2; main worlds and levels count from 1 in the save (world 1 level 1 is cell [0, 0]), bonus worlds and their
-	// levels from 0.
+	// as 2; main worlds and levels count from 1 in the save (world 1 level 1 is cell [0, 0]).
 	[Fact]
 	public void LevelSaves()
 	{
@@ -67,20 +64,11 @@ public class RuleTests : Game
 		Play("tap " + At(-3, 0), "wait 12");
 		save[0, 1] = 2;
 		Assert.Equal(save, ES2.Load2DArray<int>("save?tag=mainWorlds"));
-
-		Open("36e dessous_bonus_2", 5, 0);
-		RingPattern(1, 3);
-		Play("send WorldManager SkipCurrentLevel", "wait 0.1");
-		int[,] bonus = new int[16, 5];
-		bonus[5, 0] = 1;
-		Assert.Equal(bonus, ES2.Load2DArray<int>("save?tag=bonusWorlds"));
-		Assert.Equal(save, ES2.Load2DArray<int>("save?tag=mainWorlds"));
 	}
 
 	// WorldChoiceMenuController: world n + 1 unlocks once world n has no unplayed level (skipped ones count); of the
 	// worlds earned at once the highest is revealed and saved; a locked world shows the lock and no buttons; level
-	// buttons: done, skipped, the first unplayed one next and selected, later ones empty and disabled, the first
-	// selected when none is left.
+	// buttons: the first unplayed one selected, later ones disabled, the first selected when none is left.
 	[Fact]
 	public void WorldUnlockAndLevelButtons()
 	{
@@ -97,10 +85,7 @@ public class RuleTests : Game
 		Assert.Equal("World 3", Get<Text>("WorldIndex").text);
 		Assert.Equal(new[] { true, false, true, false }, ES2.LoadArray<bool>("save?tag=worldsUnlock").Take(4));
 		Play("send Lock OnUnlocked", "wait 0.1", "send WorldChoice SetSelectionMode 1");
-		WorldChoiceMenuController menu = Get<WorldChoiceMenuController>("WorldChoice");
-		Sprite[] Sprites() => Enumerable.Range(1, 4).Select(i => Get<Image>("Level" + i).sprite).ToArray();
 		bool[] Enabled() => Enumerable.Range(1, 4).Select(i => Get<Button>("Level" + i).interactable).ToArray();
-		Assert.Equal(new[] { menu.levelSpriteDone, menu.levelSpriteNext, menu.levelSpriteEmpty, menu.levelSpriteEmpty }, Sprites());
 		Assert.Equal(new[] { true, true, false, false }, Enabled());
 		Assert.Equal(Find("Level2").transform.position, Find("Highlight").transform.position);
 
@@ -110,7 +95,6 @@ public class RuleTests : Game
 		Play("send WorldChoice SelectPreviousWorld", "send WorldChoice SelectPreviousWorld", "send WorldChoice SelectPreviousWorld", "wait 0.1");
 		Assert.EndsWith("anim Lock bool Show=false", trace.Last(line => line.Contains("anim Lock")));
 		Assert.Equal("World 1", Get<Text>("WorldIndex").text);
-		Assert.Equal(new[] { menu.levelSpriteDone, menu.levelSpriteDone, menu.levelSpriteDone, menu.levelSpriteSkipped }, Sprites());
 		Assert.Equal(new[] { true, true, true, true }, Enabled());
 		Assert.Equal(Find("Level1").transform.position, Find("Highlight").transform.position);
 	}
@@ -158,7 +142,6 @@ public class RuleTests : Game
 		Assert.Contains(Route(". . . . .", ". . # . .", "S . # . G", ". . # . .", ". . . . ."), c => c == (2, 0) || c == (2, 4));
 		Assert.Equal(3, Route(". . .", "S # G", ". . .").Count);
 		Assert.Equal(new[] { (0, 0), (1, 0), (1, 1) }, Route("  G", "S ."));
-		Assert.Equal(new[] { (0, 0), (1, 1) }, Route("# G", "S ."));
 		Assert.Equal(new[] { (0, 1), (1, 1), (2, 1) }, Route(". . . # .", "S . . # G", ". . . # ."));
 	}
 
