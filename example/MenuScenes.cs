@@ -72,6 +72,8 @@ public static class MenuScenes
 		title.startAngle = new Vector3(-30, 0, 0);
 		title.endPosition = new Vector3(0, 0, -10);
 		title.endAngle = Vector3.zero;
+		// The glide ends near the music's drop (15.5 s), once the title and its decorations have faded in (from 5 s on).
+		title.duration = 15f;
 		title.choicePosition = new Vector3(0, -12, -10);
 		title.musique = music.titleTheme;
 
@@ -246,6 +248,7 @@ public static class MenuScenes
 		MusicManager music = Scenes.Obj<MusicManager>("MusicManager");
 		music.music = Scenes.Sound("IntroMusic", music.transform);
 		music.playOnStart = false;
+		music.sounds = new AudioSource[0];
 
 		Camera main = Cam("Camera", new Vector3(0, 0, -10));
 		OverlayController overlay = Scenes.Overlay(main);

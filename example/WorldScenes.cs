@@ -364,16 +364,15 @@ public static class WorldScenes
 		music.sounds = new[] { Scenes.Sound("level win", music.transform), Scenes.Sound("level error", music.transform) };
 	}
 
-	// The rig (moved by WorldManager) on the level's centre, pitched 60 degrees down so that the panner's moves in
-	// world X and Y both show; the orthographic camera 20 units back from it with its scripts, the veil, the menu
-	// overlays and the drag handle.
+	// The rig (moved by WorldManager) on the level's centre, unrotated so that the panner's local and world axes
+	// agree; the orthographic camera pitched 60 degrees down (so that the panner's moves in X and Y both show), 20
+	// units back from the rig along its view, with its scripts, the veil, the menu overlays and the drag handle.
 	static void CameraRig()
 	{
 		GameObject rig = Scenes.Obj("Camera rig");
-		rig.transform.rotation = Quaternion.Euler(60f, 0f, 0f);
 		GameObject go = Scenes.Obj("Main Camera", rig.transform, null, "MainCamera");
-		go.transform.localPosition = new Vector3(0f, 0f, -20f);
-		go.transform.localRotation = Quaternion.identity;
+		go.transform.localRotation = Quaternion.Euler(60f, 0f, 0f);
+		go.transform.localPosition = go.transform.localRotation * new Vector3(0f, 0f, -20f);
 		Camera camera = Scenes.Add<Camera>(go);
 		camera.orthographic = true;
 		camera.orthographicSize = 6f;
@@ -391,7 +390,11 @@ public static class WorldScenes
 
 		Scenes.Overlay(camera);
 
-		DragHandleController handle = Scenes.Obj<DragHandleController>("Poignee", go.transform, go.transform.position);
+		// The handle's ends stand 30 units behind it (DragHandleController): 50 in front of the camera puts them at
+		// the level's depth.
+		DragHandleController handle = Scenes.Obj<DragHandleController>("Poignee", go.transform);
+		handle.transform.localPosition = new Vector3(0f, 0f, 50f);
+		handle.transform.localRotation = Quaternion.identity;
 		Scenes.Add<Animator>(handle.gameObject);
 		Scenes.Add<LineRenderer>(handle.gameObject).SetVertexCount(2);
 		Scenes.Obj("extrémité 1", handle.transform);

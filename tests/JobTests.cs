@@ -30,10 +30,13 @@ public class JobTests : Game
 		Assert.Equal(5, QualitySettings.GetQualityLevel());
 	}
 
-	// 2. Title: the glide with the title hidden, a tap skips to the menu; options and back; decorations; quit.
+	// 2. Title: the glide fades the title in; the glide with the title hidden, a tap skips to the menu; options and
+	// back; decorations; quit.
 	[Fact]
 	public void TitleScreen()
 	{
+		Play("load titre", "wait 15.1");
+		Assert.Equal(new[] { 1f, 1f }, new[] { "Titre", "TitreDecors1" }.Select(n => Get<SpriteRenderer>(n).color.a));
 		Play("load titre", "wait 1");
 		Transform cam = Find("Camera").transform;
 		Vector3 cloud = Find("Nuages1").transform.position;
@@ -168,7 +171,7 @@ public class JobTests : Game
 		Assert.True(Traced("anim Modele state Landing2"));
 	}
 
-	// 6. Moving items: a drag shows the handle and the hovered tile; the bell walks tile by tile round the fixed bell
+	// 6. Moving items: a drag shows the handle, its end on the hovered tile; the bell walks tile by tile round the fixed bell
 	// and takes a tile the patrolling bell wants, which waits; a fixed bell keeps its tile; Fugue is dragged too.
 	[Fact]
 	public void MoveItems()
@@ -183,6 +186,8 @@ public class JobTests : Game
 		}
 		Assert.True(Traced("anim Poignee bool Show=true"));
 		Assert.True(Traced("show HoveredTileIndicator(Clone)"));
+		Vector3 end = Camera.main.WorldToScreenPoint(Find("Poignee/extrémité 2").transform.position);
+		Assert.True(end.z > 0f && (end - Camera.main.WorldToScreenPoint(Find("HoveredTileIndicator(Clone)").transform.position)).magnitude < 2f);
 		Assert.Equal(new Vector2(-2, -1), Tile("Niveau 1/Cloche 2"));
 		Play("move " + At(-1, 0), "wait 1");
 		Assert.Equal(new Vector2(-1, 0), Tile("Niveau 1/Cloche 1"));
@@ -301,6 +306,8 @@ public class JobTests : Game
 		Assert.True(cam.transform.position.x > start.x);
 		Play("press 900 600", "move 100 600", "release");
 		Assert.Equal(start.x + (6f - 5.52f) * 4 / 3, cam.transform.position.x, 3);
+		Play("press 500 100", "move 500 700", "release");
+		Assert.Equal(start.y - (6f - 5.52f), cam.transform.position.y, 3);
 		Play("wheel -1");
 		Assert.Equal(6f, cam.orthographicSize);
 		Assert.Equal(start.x, cam.transform.position.x, 3);
