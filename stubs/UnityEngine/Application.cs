@@ -120,6 +120,7 @@ namespace UnityEngine
 		public static void SetQualityLevel(int index, bool applyExpensiveChanges = true)
 		{
 			level = index;
+			Host.Trace("quality " + index);
 		}
 
 		public static int GetQualityLevel()
