@@ -44,8 +44,8 @@ public static class MenuScenes
 			button.radioGroup = group;
 			button.index = i;
 			button.isSelected = i == 0;
-			button.onSprite = Scenes.BlankSprite();
-			button.offSprite = Scenes.BlankSprite();
+			button.onSprite = Scenes.BlankSprite(name: "on");
+			button.offSprite = Scenes.BlankSprite(name: "off");
 			button.onColor = Color.white;
 			button.offColor = Color.grey;
 			button.buttonText = Label(buttons[i] + "Text", button.transform);
