@@ -195,7 +195,7 @@ public static class Program
 		return go;
 	}
 
-	// Whether it is active, its world and screen position, its Text, Image and Animator.
+	// Whether it is active, its world and screen position, its Text, Image and Animator, its turn and scale, light, particles, mesh and render queue.
 	static void Show(string name)
 	{
 		GameObject go = Find(name);
@@ -220,6 +220,20 @@ public static class Program
 		Animator animator = go.GetComponent<Animator>();
 		if (animator != null)
 			s.Append(" animator" + AnimatorState(animator));
+		s.Append(" rotation " + Vec(go.transform.localEulerAngles) + " scale " + Vec(go.transform.localScale));
+		Light light = go.GetComponent<Light>();
+		if (light != null)
+			s.Append(" light " + Col(light.color) + " ambient " + Col(RenderSettings.ambientLight));
+		ParticleSystem particles = go.GetComponent<ParticleSystem>();
+		if (particles != null)
+			s.Append(particles.isPlaying ? " playing" : " stopped");
+		Mesh mesh = go.GetComponent<MeshFilter>()?.sharedMesh;
+		if (mesh != null)
+			s.Append(" uv" + string.Concat(mesh.uv.Select(u => " " + string.Format(CultureInfo.InvariantCulture, "({0:0.##}, {1:0.##})", u.x, u.y)))
+				+ (mesh.colors.Length > 0 ? " colour " + Col(mesh.colors[0]) : ""));
+		Material material = go.GetComponent<Renderer>()?.sharedMaterial;
+		if (material != null)
+			s.Append(" queue " + material.renderQueue);
 		Console.WriteLine(s.ToString());
 	}
 
