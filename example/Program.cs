@@ -228,9 +228,10 @@ public static class Program
 		if (particles != null)
 			s.Append(particles.isPlaying ? " playing" : " stopped");
 		Mesh mesh = go.GetComponent<MeshFilter>()?.sharedMesh;
-		if (mesh != null)
-			s.Append(" uv" + string.Concat(mesh.uv.Select(u => " " + string.Format(CultureInfo.InvariantCulture, "({0:0.##}, {1:0.##})", u.x, u.y)))
-				+ (mesh.colors.Length > 0 ? " colour " + Col(mesh.colors[0]) : ""));
+		if (mesh != null && mesh.uv.Length > 0)
+			s.Append(" uv" + string.Concat(mesh.uv.Select(u => string.Format(CultureInfo.InvariantCulture, " ({0:0.##}, {1:0.##})", u.x, u.y))));
+		if (mesh != null && mesh.colors.Length > 0)
+			s.Append(" colour " + Col(mesh.colors[0]));
 		Material material = go.GetComponent<Renderer>()?.sharedMaterial;
 		if (material != null)
 			s.Append(" queue " + material.renderQueue);
