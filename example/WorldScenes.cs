@@ -34,34 +34,44 @@ public static class WorldScenes
 
 	static readonly Color[] BellColors = { new Color(0.9f, 0.3f, 0.3f), new Color(0.3f, 0.6f, 0.9f), new Color(0.95f, 0.8f, 0.3f), new Color(0.5f, 0.8f, 0.4f) };
 
+	// Ten levels of play a main world and five a bonus world, as the save holds.
 	public static void Build(string sceneName)
 	{
+		if (sceneName.StartsWith("abysses_bonus_"))
+		{
+			// One board, its patterns in turn: the movable bell 2 brought before bell 1 gives "213", past bell 3's loop
+			// "132", between them "123".
+			BuildWorld(WorldManager.WorldType.Bonus, WorldManager.SpecialRules.Simon, new[] { "123", "213", "132", "213", "123" }.Select(p => FirstLevel(p)).ToArray());
+			return;
+		}
 		if (sceneName.Contains("_bonus_"))
 		{
-			BuildWorld(WorldManager.WorldType.Bonus, WorldManager.SpecialRules.None, FirstLevel("123"), FirstLevel("123"));
+			BuildWorld(WorldManager.WorldType.Bonus, WorldManager.SpecialRules.None, Levels(5, FirstLevel("123")));
 			return;
 		}
 		switch (sceneName)
 		{
 			case "temple":
-				BuildWorld(WorldManager.WorldType.Normal, WorldManager.SpecialRules.Blind, FirstLevel("123"), SecondLevel("1213"));
+				BuildWorld(WorldManager.WorldType.Normal, WorldManager.SpecialRules.Blind, Levels(10, FirstLevel("123"), SecondLevel("1213")));
 				break;
 			case "36e dessous":
 				// The wave comes in from outside: the farthest bell rings first.
-				BuildWorld(WorldManager.WorldType.Normal, WorldManager.SpecialRules.Exterior, FirstLevel("321"), SecondLevelExterior("13"));
+				BuildWorld(WorldManager.WorldType.Normal, WorldManager.SpecialRules.Exterior, Levels(10, FirstLevel("321"), SecondLevelExterior("13")));
 				break;
 			case "choco":
-				BuildWorld(WorldManager.WorldType.Normal, WorldManager.SpecialRules.Chords, FirstLevel("(12)3", true), SecondLevel("1213"));
-				break;
-			case "abysses":
-				// One board; the second pattern is played once the movable bell is brought before the first one.
-				BuildWorld(WorldManager.WorldType.Normal, WorldManager.SpecialRules.Simon, FirstLevel("123"), FirstLevel("213"));
+				BuildWorld(WorldManager.WorldType.Normal, WorldManager.SpecialRules.Chords, Levels(10, FirstLevel("(12)3", true), SecondLevel("1213")));
 				break;
 			default:
-				// "rives", "hiver", "etoiles", "crepuscule".
-				BuildWorld(WorldManager.WorldType.Normal, WorldManager.SpecialRules.None, FirstLevel("123"), SecondLevel("1213"));
+				// "rives", "abysses", "hiver", "etoiles", "crepuscule".
+				BuildWorld(WorldManager.WorldType.Normal, WorldManager.SpecialRules.None, Levels(10, FirstLevel("123"), SecondLevel("1213")));
 				break;
 		}
+	}
+
+	// The layouts in turn: level i plays layout i mod their count.
+	static LevelLayout[] Levels(int count, params LevelLayout[] layouts)
+	{
+		return Enumerable.Range(0, count).Select(i => layouts[i % layouts.Length]).ToArray();
 	}
 
 	// Fugue at (-3, 0); bell 1 fixed at (-1, 0), bell 2 movable at (0, 1) (with chord, at (-3, 2), as far as bell 1),
@@ -130,8 +140,8 @@ public static class WorldScenes
 	static readonly MovingItem.Direction[] Square = { MovingItem.Direction.up, MovingItem.Direction.left, MovingItem.Direction.down, MovingItem.Direction.right };
 
 	// A world of the given levels of play. A Normal world adds level 0 (the intro) and the conclusion level; under the
-	// Simon rule every level is one board, with a GameplayManager per level (the first layout's board, each
-	// layout's pattern). Called while a scene is built (Host.SceneLoader), as Build is.
+	// Simon rule (a bonus world's) every level is one board, with a GameplayManager per level (the first layout's
+	// board, each layout's pattern). Called while a scene is built (Host.SceneLoader), as Build is.
 	public static void BuildWorld(WorldManager.WorldType type, WorldManager.SpecialRules rule, params LevelLayout[] plays)
 	{
 		bool normal = type == WorldManager.WorldType.Normal;
@@ -160,9 +170,7 @@ public static class WorldScenes
 
 		if (rule == WorldManager.SpecialRules.Simon)
 		{
-			// The intro and the conclusion get a manager too, as WorldManager picks manager i on level i.
-			string[] patterns = new[] { "" }.Concat(plays.Select(p => p.pattern)).Concat(new[] { plays.Last().pattern }).ToArray();
-			GameObject board = Level("Niveau 1", world.cameraLocations[0], plays[0], patterns, bellsList);
+			GameObject board = Level("Niveau 1", world.cameraLocations[0], plays[0], plays.Select(p => p.pattern).ToArray(), bellsList);
 			for (int i = 0; i < count; i++)
 				world.levels[i] = board;
 		}

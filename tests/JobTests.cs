@@ -249,7 +249,8 @@ public class JobTests : Game
 	}
 
 	// 8. World rules. Blind: a quick click on a bell rings it. Exterior: the wave comes in from outside. Chords: two
-	// bells heard together. Simon: on one board, the next pattern follows the won one. Each first level is won.
+	// bells heard together. Simon (a bonus world): on one board, the next pattern follows the won one, the last one
+	// ends the world by flying away. Each first level is won.
 	[Fact]
 	public void WorldRules()
 	{
@@ -278,15 +279,19 @@ public class JobTests : Game
 		Play("tap " + At(-3, 0), "wait 8");
 		Assert.Equal(2, Saved(4, 1));
 
-		Open("abysses", 5, 1);
+		Open("abysses_bonus_1", 8, 0);
 		RingPattern(1, 3);
 		trace.Clear();
 		Play("tap " + At(-3, 0), "wait 9", "tap 500 400", "wait 3.5");
 		Assert.True(Traced("anim Modele trigger SimonNextLevel"));
 		Assert.Equal(new[] { "sound Cloche 1", "sound Cloche 2", "sound Cloche 3", "sound Cloche 2", "sound Cloche 1", "sound Cloche 3" }, Said("sound Cloche"));
-		Assert.Equal(2, Saved(5, 1));
 		Play("press " + At(0, 1), "move " + At(-1, 1), "move " + At(-2, 1), "wait 1", "release", "tap " + At(-3, 0), "wait 8");
-		Assert.Equal(2, Saved(5, 2));
+		Assert.Equal(new[] { 2, 2, 0 }, Enumerable.Range(0, 3).Select(l => ES2.Load2DArray<int>("save?tag=bonusWorlds")[8, l]));
+		Play("tap 500 400", "wait 3.5", "send WorldManager SkipCurrentLevel", "wait 3.5", "send WorldManager SkipCurrentLevel", "wait 3.5");
+		Assert.Equal("Level 5", Get<Text>("Texte niveau").text);
+		Assert.Equal(Find("Niveau 1").transform.position, Find("Camera rig").transform.position);
+		Play("send WorldManager SkipCurrentLevel", "wait 4");
+		Assert.True(Traced("anim Modele trigger Rise") && Traced("scene titre loaded"));
 	}
 
 	// 10. Camera: once the pattern has rung, the wheel zooms and a drag pans, across and up, within the level's first
@@ -422,9 +427,10 @@ public class JobTests : Game
 		Assert.Equal(0f, Find("tk2dDemo").transform.eulerAngles.y);
 	}
 
-	// 9. Skip and world end: world 1's intro tapped through; both levels skipped (saved 1) to the conclusion and its
-	// tokens; a tap returns to the world choice; a bonus world's last level ends in the camera's fly-away and the bonus
-	// menu; after world 8 a tap opens the credits.
+	// 9. Skip and world end: world 1's intro tapped through, level 1 skipped (saved 1); the tenth level skipped to the
+	// conclusion and its tokens; a tap returns to the world choice, where world 2 is revealed and world 1's tenth
+	// level button starts that level; a bonus world's fifth level ends in the camera's fly-away and the bonus menu,
+	// where the world shows as finished; after world 8 a tap opens the credits.
 	[Fact]
 	public void SkipAndWorldEnd()
 	{
@@ -435,28 +441,48 @@ public class JobTests : Game
 		RingPattern(1, 3);
 		Play("send WorldManager SkipCurrentLevel", "wait 7");
 		Assert.Equal(1, Saved(1, 1));
-		RingPattern(2, 4);
+
+		int[,] main = ES2.Load2DArray<int>("save?tag=mainWorlds");
+		for (int j = 1; j < 9; j++)
+			main[0, j] = 2;
+		ES2.Save(main, "save?tag=mainWorlds");
+		ES2.Save(new[] { true, false, false, false, false, false, false, false }, "save?tag=worldsUnlock");
+		Open("rives", 1, 10);
+		RingPattern(10, 4);
 		Play("send WorldManager SkipCurrentLevel", "wait 10");
-		Assert.Equal(1, Saved(1, 2));
+		Assert.Equal(1, Saved(1, 10));
 		Assert.True(Traced("anim Conclusion trigger Start"));
-		Assert.All(new[] { "Jeton 1", "Jeton 2" }, t => Assert.Equal("skipped", Get<Image>(t).sprite.name));
+		Assert.Equal(new[] { "skipped", "done", "done", "skipped" }, new[] { 1, 2, 9, 10 }.Select(i => Get<Image>("Jeton " + i).sprite.name));
 		Play("send WorldManager WaitForNext", "tap 512 384", "wait 1.5");
 		Assert.True(Traced("scene titre loaded"));
 		Play("wait 0.1");
 		Assert.True(Traced("anim WorldChoice trigger Show"));
+		Assert.Equal("World 2", Get<Text>("WorldIndex").text);
+		Play("send Lock OnUnlocked", "send WorldChoice SelectPreviousWorld", "wait 1");
+		trace.Clear();
+		Play("pointer Level10 down", "pointer Level10 up", "send WorldChoice StartWorld", "wait 6");
+		Assert.Equal("Level 10", Get<Text>("Texte niveau").text);
+		RingPattern(10, 4);
+		Assert.Equal(new[] { "sound Cloche 1", "sound Cloche 2", "sound Cloche 1", "sound Cloche 3" }, Said("sound Cloche"));
 
-		Open("rives_bonus_1", 0, 1);
-		RingPattern(2, 3);
+		int[,] bonus = new int[16, 5];
+		for (int j = 0; j < 4; j++)
+			bonus[0, j] = 2;
+		ES2.Save(bonus, "save?tag=bonusWorlds");
+		Open("rives_bonus_1", 0, 4);
+		Assert.Equal("Level 5", Get<Text>("Texte niveau").text);
+		RingPattern(5, 3);
 		Play("send WorldManager SkipCurrentLevel", "wait 2");
-		Assert.Equal(1, ES2.Load2DArray<int>("save?tag=bonusWorlds")[0, 1]);
+		Assert.Equal(1, ES2.Load2DArray<int>("save?tag=bonusWorlds")[0, 4]);
 		Assert.True(Get<Camera>("Main Camera").orthographicSize > 6f);
 		Play("wait 2");
 		Assert.True(Traced("scene titre loaded"));
 		Play("wait 0.1");
 		Assert.True(Traced("anim BonusMenu trigger Show"));
+		Assert.True(Find("Bonus1Check").activeSelf);
 
-		Open("crepuscule", 8, 2);
-		RingPattern(2, 4);
+		Open("crepuscule", 8, 10);
+		RingPattern(10, 4);
 		Play("send WorldManager SkipCurrentLevel", "wait 10", "send WorldManager WaitForNext", "tap 512 384", "wait 1.5");
 		Assert.True(Traced("scene credits loaded"));
 	}

@@ -48,7 +48,8 @@ public class RuleTests : Game
 	}
 
 	// WorldManager.SaveCurrentLevel: a skip never overwrites a success, a skip is saved as 1 and a success over it
-	// as 2; main worlds and levels count from 1 in the save (world 1 level 1 is cell [0, 0]).
+	// as 2; main worlds and levels count from 1 in the save (world 1 level 1 is cell [0, 0]); with no world chosen
+	// ("CurrentWorld" 0, a world loaded directly) nothing is saved and the conclusion shows no token.
 	[Fact]
 	public void LevelSaves()
 	{
@@ -63,6 +64,13 @@ public class RuleTests : Game
 		RingPattern(2, 4);
 		Play("tap " + At(-3, 0), "wait 12");
 		save[0, 1] = 2;
+		Assert.Equal(save, ES2.Load2DArray<int>("save?tag=mainWorlds"));
+
+		Open("rives", 0, 10);
+		RingPattern(10, 4);
+		Play("send WorldManager SkipCurrentLevel", "wait 10");
+		Assert.True(Traced("anim Conclusion trigger Start"));
+		Assert.False(Find("Jeton 10").activeSelf);
 		Assert.Equal(save, ES2.Load2DArray<int>("save?tag=mainWorlds"));
 	}
 
