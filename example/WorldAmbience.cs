@@ -43,7 +43,7 @@ public static class WorldAmbience
 		StarTrainController train = Scenes.Obj<StarTrainController>("Train", trains.transform, trains.railStart);
 		train.wagons = new[] { Scenes.Obj("Wagon 1", train.transform).transform, Scenes.Obj("Wagon 2", train.transform).transform };
 		train.angleCurve = AnimationCurve.Linear(0f, -1f, 2f, 1f);
-		train.smokePS = Scenes.Obj<ParticleSystem>("Fumee", train.transform);
+		train.smokePS = Scenes.Obj<ParticleSystem>("Fumee", train.transform, trains.railStart);
 		trains.train = train;
 
 		// A planet spinning and its moon orbiting it.
