@@ -12,7 +12,8 @@ public static class WorldAmbience
 		Vector3 near1 = level1.position + new Vector3(0f, 0f, 4f);
 		Vector3 near2 = level2.position + new Vector3(0f, 0f, 6f);
 
-		// Space switches the hour, ambient light, sun and rays; Keypad0 the street lamps of "Niveau 1".
+		// Space switches the hour, ambient light, sun and rays (hidden and inactive until the manager starts); Keypad0 the
+		// street lamps of "Niveau 1".
 		DayNightManager dayNight = Scenes.Obj<DayNightManager>("Jour et nuit");
 		Light sun = Scenes.Obj<Light>("Soleil");
 		sun.type = LightType.Directional;
@@ -22,7 +23,10 @@ public static class WorldAmbience
 		dayNight.lightRays = Enumerable.Range(1, 3).Select(i =>
 		{
 			GameObject hour = Scenes.Obj("Rayons " + i, level1, near1);
-			Scenes.Add<LightrayController>(Scenes.Obj<SpriteRenderer>("Rayon", hour.transform, near1).gameObject);
+			SpriteRenderer ray = Scenes.Obj<SpriteRenderer>("Rayon", hour.transform, near1);
+			Scenes.Add<LightrayController>(ray.gameObject);
+			ray.enabled = false;
+			hour.SetActive(false);
 			return hour;
 		}).ToArray();
 
@@ -31,13 +35,14 @@ public static class WorldAmbience
 		foreach (string light in new[] { "halo", "Lumière lampe", "Point light", "Spotlight" })
 			Scenes.Obj(light, lamp.transform, near1);
 
-		// A train crossing behind the first level of play only, its smoke hidden in the tunnel.
+		// A train crossing behind the first level of play only, its smoke hidden in the tunnels.
 		StarTrainsManager trains = Scenes.Obj<StarTrainsManager>("Trains");
 		trains.startLevel = 1;
 		trains.endLevel = 1;
 		trains.railStart = new Vector3(level1.position.x - 10f, -1f, 8f);
 		trains.railStop = new Vector3(level1.position.x + 10f, -1f, 8f);
-		trains.tunnels = new[] { new Tunnel { tunnelStart = new Vector3(level1.position.x - 2f, -1f, 8f), tunnelEnd = new Vector3(level1.position.x + 2f, -1f, 8f) } };
+		trains.tunnels = new[] { new Tunnel { tunnelStart = new Vector3(level1.position.x - 2f, -1f, 8f), tunnelEnd = new Vector3(level1.position.x + 2f, -1f, 8f) },
+			new Tunnel { tunnelStart = new Vector3(level1.position.x + 8f, -1f, 8f), tunnelEnd = new Vector3(level1.position.x + 9f, -1f, 8f) } };
 		trains.trainSpeed = 0.1f;
 		trains.trainGenerationFrenquency = 15f;
 		StarTrainController train = Scenes.Obj<StarTrainController>("Train", trains.transform, trains.railStart);
@@ -46,8 +51,8 @@ public static class WorldAmbience
 		train.smokePS = Scenes.Obj<ParticleSystem>("Fumee", train.transform, trains.railStart);
 		trains.train = train;
 
-		// A planet spinning and its moon orbiting it.
-		PlanetController planet = Scenes.Obj<PlanetController>("Planete", level2, near2);
+		// A planet spinning at the scene's root and its moon orbiting it.
+		PlanetController planet = Scenes.Obj<PlanetController>("Planete", null, near2);
 		planet.rotationAxis = Vector3.up;
 		Scenes.Obj<MeshRenderer>("Modele planete", planet.transform, near2);
 		PlanetController moon = Scenes.Obj<PlanetController>("Lune", planet.transform, near2 + new Vector3(2f, 0f, 0f));
@@ -59,7 +64,7 @@ public static class WorldAmbience
 		wind.windDirection = Vector3.right;
 		wind.windSpeed = 2f;
 		wind.levelRoot = level1.gameObject;
-		Scenes.Obj<WindTarget>("Herbes", level1, level1.position + new Vector3(-2f, 0f, 3f));
+		Scenes.Obj<WindTarget>("Herbes", level1, level1.position + new Vector3(-2f, 0f, 3f)).transform.localEulerAngles = new Vector3(0f, 30f, 0f);
 		Scenes.Add<Rigidbody>(Scenes.Obj<WindTarget>("Drapeau", level1, level1.position + new Vector3(2f, 0f, 3f)).gameObject);
 
 		Scenes.Obj<LampionController>("Lampion", level1, near1);

@@ -50,8 +50,6 @@ public class DayNightManager : MonoBehaviour
 		// activated first so it can receive the broadcast message.
 		if(lightRays.Length > (int)heure)
 		{
-			lightRays[(int)heure].BroadcastMessage("enableLightRay");
-			
 			for(int i = 0; i < lightRays.Length; i++)
 			{
 				lightRays[i].gameObject.SetActive(true);
@@ -61,6 +59,8 @@ public class DayNightManager : MonoBehaviour
 					lightRays[i].BroadcastMessage("disableLightRay");
 				}
 			}
+			
+			lightRays[(int)heure].BroadcastMessage("enableLightRay");
 			
 			currentLightRaysIndex = (int)heure;
 		}

@@ -106,12 +106,16 @@ public class DragHandleController : MonoBehaviour
 			computedHandle2Position = handle2Position;
 			t = -1f;
 			
-			indicatorController.Hide();
-			previousHoveredCell = null;
-			
-			if(OnHoveredTileChanged != null)
+			// Once, on leaving the grid.
+			if(previousHoveredCell != null)
 			{
-				OnHoveredTileChanged(null);
+				indicatorController.Hide();
+				previousHoveredCell = null;
+				
+				if(OnHoveredTileChanged != null)
+				{
+					OnHoveredTileChanged(null);
+				}
 			}
 		}
 		

@@ -81,8 +81,10 @@ public class GameplayCameraManager : MonoBehaviour
 			if(blurTimer <= 0f)
 			{
 				blurEffect.enabled = true;	
-				if(camera.targetTexture)
-					camera.targetTexture.Release();
+				// The previous snapshot is the overlay's texture; the camera's target is already null.
+				RenderTexture previous = overlayRenderer.material.mainTexture as RenderTexture;
+				if(previous)
+					previous.Release();
 				
 				RenderTexture rt = new RenderTexture(Screen.width, Screen.height, 24);
 				rt.name = Time.realtimeSinceStartup.ToString();

@@ -234,7 +234,7 @@ public class GameplayItem : MonoBehaviour, IPausable
 
 	void OnMouseUp()
 	{
-		if(type == Type.Cloche)
+		if(type == Type.Cloche && !reinit && !isPaused)
 		{
 			model.GetComponent<Rigidbody>().isKinematic = false;
 		}
@@ -562,7 +562,8 @@ public class GameplayItem : MonoBehaviour, IPausable
 	{
 		isPaused = false;
 
-		if(type == Type.Cloche)
+		// A bell easing back to rest stays kinematic; the lerp hands physics back when it ends.
+		if(type == Type.Cloche && !reinit)
 		{
 			model.GetComponent<Rigidbody>().isKinematic = false;
 			// VelocityChange ignores mass, so the body resumes with exactly the velocities stored

@@ -115,7 +115,7 @@ public class GameplayManager : MonoBehaviour {
 				List<int> newPattern = new List<int>();
 				foreach (GameplayItem gpi in bellQueue) {
 					if (gpi.type == GameplayItem.Type.Cloche) {
-						newPattern .Add (gameplayItemsList.FindIndex (x => x.gameObject == gpi.gameObject) + 1);
+						newPattern .Add (gameplayItemsList.FindAll (x => x.type == GameplayItem.Type.Cloche).FindIndex (x => x.gameObject == gpi.gameObject) + 1);
 					}
 				}
 				currentPattern.Add (newPattern);

@@ -19,7 +19,7 @@ public class IntroDepthCorrection : MonoBehaviour
 	{
 		// Keeps this object under the reference point on screen while holding its own depth.
 		currentPosition = camera.WorldToScreenPoint( referencePoint.position );
-		currentPosition.z = initialPosition.z;
+		currentPosition.z = initialPosition.z - camera.transform.position.z;
 		currentPosition = camera.ScreenToWorldPoint( currentPosition );
 		transform.position = currentPosition;
 	}

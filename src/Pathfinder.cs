@@ -169,9 +169,10 @@ public class Pathfinder
 
 	float ComputeCellPathHScore(TerrainCell tc)
 	{
-		// Manhattan distance times the straight cost. A goal 2 cells away along x and 1 along z
-		// gives (2 + 1) * 10 = 30.
-		float totalMovementScore = (Mathf.Abs(tc.position.x - currentGoalCell.position.x) + Mathf.Abs(tc.position.z - currentGoalCell.position.z)) * straightMovementCost;
+		// Diagonal steps first, then straight ones, so the estimate never exceeds the real cost. A
+		// goal 2 cells away along x and 1 along z gives 1 * 14 + 1 * 10 = 24.
+		float dx = Mathf.Abs(tc.position.x - currentGoalCell.position.x), dz = Mathf.Abs(tc.position.z - currentGoalCell.position.z);
+		float totalMovementScore = Mathf.Min(dx, dz) * diagonalMovementCost + (Mathf.Max(dx, dz) - Mathf.Min(dx, dz)) * straightMovementCost;
 		return totalMovementScore;
 	}
 

@@ -20,7 +20,7 @@ public class PlanetController : MonoBehaviour, IPausable
         RegisterToPauseManager();
         
         //Si un composant PlanetController est trouvé, on l'assigne au centre de rotation
-        if(transform.parent.GetComponent<PlanetController>() != null)
+        if(transform.parent != null && transform.parent.GetComponent<PlanetController>() != null)
         {
             rotationCenter = transform.parent;
         }

@@ -1,14 +1,14 @@
 using UnityEngine;
 
 /// <summary>
-/// Forces this object's material into a fixed render queue when it starts.
+/// Forces this object's material into the render queue set here when it starts.
 /// </summary>
 public class SetRenderQueue : MonoBehaviour {
 			
-	public int renderQueue;
+	// 4001 is past Unity's Overlay queue (4000), so this draws last.
+	public int renderQueue = 4001;
 	
 	void Start () {
-		// 4001 is past Unity's Overlay queue (4000), so this draws last.
-		renderer.material.renderQueue = 4001;
+		renderer.material.renderQueue = renderQueue;
 	}
 }

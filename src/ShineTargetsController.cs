@@ -40,8 +40,8 @@ public class ShineTargetsController : MonoBehaviour, IPausable
         timeToNextShine = Random.Range(0.21f, 3f);
         t = 0;
                 
-        // The float Range is cast to int to pick a list index.
-        nextPosition = shineTargets[(int)Random.Range(0, Mathf.Round(shineTargets.Count))];
+        // The int Range excludes its maximum, so the index stays in the list.
+        nextPosition = shineTargets[Random.Range(0, shineTargets.Count)];
     }
 
 	void Update () 

@@ -61,7 +61,7 @@ public class SplashManager : MonoBehaviour
 		if (ES2.Exists("save?tag=worldsUnlock"))
 		{
 			bool[] worldsUnlock = ES2.LoadArray<bool>("save?tag=worldsUnlock");
-			int selectedWorld = 1;
+			int selectedWorld = worldsUnlock.Length - 1;
 			for (int i = 1 ; i < worldsUnlock.Length ; i++)
 			{
 				//niveau non débloqué

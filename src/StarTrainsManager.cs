@@ -158,7 +158,7 @@ public class StarTrainsManager : MonoBehaviour, IPausable
                         {
                             train.StopPS();
                         }
-                        continue;
+                        break;
                     }
                     else
                     {
@@ -178,7 +178,7 @@ public class StarTrainsManager : MonoBehaviour, IPausable
                         {
                             train.StopPS();
                         }
-                        continue;
+                        break;
                     }
                     else
                     {

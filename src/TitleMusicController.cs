@@ -65,7 +65,7 @@ public class TitleMusicController : MonoBehaviour {
 				currentVolume = targetVolume;
 			}
 			titleTheme.volume = currentVolume;
-			if (currentVolume == 0.0f) {
+			if (currentVolume <= 0.0f) {
 				titleTheme.Pause ();
 			}
 		}

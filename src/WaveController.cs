@@ -58,7 +58,7 @@ public class WaveController : MonoBehaviour, IPausable
         currentScale = 0.0f;
 
 		// BIG HACK TO FIX COLOR TRANSPARENCY ISSUES
-		initialCircleColor = currentCircleColor = new Color(255, 255, 255, 1);
+		initialCircleColor = currentCircleColor = new Color(1, 1, 1, 1);
 
 		actionQueue = new List<GameplayItem>();
 		setActiveTimer = new Timer ();
@@ -274,6 +274,7 @@ public class WaveController : MonoBehaviour, IPausable
 		waveMovement = -5;
 		waveDirection = true;			
 		isWaveActive = false;
+		setActiveTimer.Stop();
 		// BIG HACK TO FIX COLOR TRANSPARENCY ISSUES
 		currentOverlayColor.a = 0;
 		overlay1Material.SetColor("_Color", currentOverlayColor);
@@ -404,6 +405,8 @@ public class WaveController : MonoBehaviour, IPausable
 	{
 		suppressWave = true;
 		isWaveActive = false;
+		setActiveTimer.Stop();
+		fadeWaveIn = false;
 		// Scales the remaining movement rather than stopping it, so the wave keeps moving while it
 		// fades.
 		waveMovement *= speedFactor;

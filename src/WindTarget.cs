@@ -107,10 +107,10 @@ public class WindTarget : MonoBehaviour
 				}
 			}
 			
-			// The sway is a sine of global time with a peak of 25 degrees times dampening. It
-			// replaces the whole rotation and does not use originalRotation.
+			// The sway is a sine of global time with a peak of 25 degrees times dampening, added
+			// to originalRotation.
 			currentRotation.x = (Mathf.Sin(Time.time)) * 25 * dampeningForce;
 
-		transform.localEulerAngles = currentRotation;
+		transform.localEulerAngles = originalRotation + currentRotation;
 	}
 }

@@ -530,8 +530,8 @@ public class WorldChoiceMenuController : MonoBehaviour
             }
         }
 
-        // An index beyond the available scenes counts as nothing to reveal.
-        if (index >= sceneNames.Length)
+        // An index beyond the available scenes (shown one further on) counts as nothing to reveal.
+        if (index + 1 >= sceneNames.Length)
         {
             index = -1;
         }

@@ -159,12 +159,14 @@ public class WorldManager : MonoBehaviour
 		// Ends a world 2.5 seconds after the last level's camera fly-away.
 		if ( bonusWorldEndTimer.running && bonusWorldEndTimer.GetElapsedTimeSecs() > 2.5 )
 		{
+			bonusWorldEndTimer.Stop();
 			QuitWorld();
 			OverlayController.instance.Close( "titre" );
 		}
 
 		if ( EndWorld && ( Input.touchCount > 0 && Input.GetTouch( 0 ).phase == TouchPhase.Began || Input.GetMouseButtonDown( 0 ) ) )
 		{
+			EndWorld = false;
 			QuitWorld();
 			conclusionAnimator.SetTrigger( "Hide" );
 

@@ -6,12 +6,14 @@ using Xunit;
 
 public class JobTests : Game
 {
-	// 1. Settings form: choices saved and applied, the save reset, the form fades into "titre"; preselected next time.
+	// 1. Settings form: the furthest world selected when all are unlocked; choices saved and applied, the save reset, the
+	// form fades into "titre"; preselected next time.
 	[Fact]
 	public void SettingsForm()
 	{
-		ES2.Save(new bool[8], "save?tag=worldsUnlock");
+		ES2.Save(Enumerable.Repeat(true, 8).ToArray(), "save?tag=worldsUnlock");
 		Play("load splash", "wait 0.1");
+		Assert.Equal(7, PlayerPrefs.GetInt("selectedWorld"));
 		Assert.Equal("Start", Get<Text>("SubmitText").text);
 		Play("send French OnClick", "send Quality3 OnClick", "toggle Reset", "send Splash SubmitForm", "wait 0.5");
 		Assert.InRange(Get<CanvasGroup>("Splash").alpha, 0f, 0.5f);
@@ -328,7 +330,7 @@ public class JobTests : Game
 	}
 
 	// 11. Intro story: scrolling down moves both cameras, fades the first text in, drives the despair effect and
-	// starts the music; the bell button at the end opens world 1 from its intro.
+	// starts the music; the moon keeps its depth; the bell button at the end opens world 1 from its intro.
 	[Fact]
 	public void IntroStory()
 	{
@@ -345,6 +347,7 @@ public class JobTests : Game
 		Assert.Equal(cam.position.y, back.position.y, 3);
 		Assert.Equal(1f, Get<CanvasGroup>("FirstText").alpha);
 		Assert.Equal(0.5f, despair.GetFloat("_ProgressionValue"), 3);
+		Assert.Equal(500f, Find("Lune").transform.position.z, 2);
 		Play("send Scroll OnScrollChange 0,0", "send BellButton OnClick", "wait 2.5");
 		Assert.True(Traced("scene rives loaded"));
 		Assert.Equal(1, PlayerPrefs.GetInt("CurrentWorld"));
@@ -352,9 +355,9 @@ public class JobTests : Game
 		Assert.Equal("Level 0", Get<Text>("Texte niveau").text);
 	}
 
-	// 12. Ambience: Space switches the hour (ambient light, sun, only that hour's light rays), Keypad0 the street
-	// lamp; a star train crosses level 1, without smoke in the tunnel; the pausable ambience stops while a hit pauses
-	// the board.
+	// 12. Ambience: Space switches the hour (ambient light, sun, only that hour's light rays, inactive at first), Keypad0
+	// the street lamp; a star train crosses level 1, without smoke in the first of two tunnels; a gust sways the grass
+	// round its own turn; the planet at the scene's root spins; the pausable ambience stops while a hit pauses the board.
 	[Fact]
 	public void SceneAmbience()
 	{
@@ -369,6 +372,9 @@ public class JobTests : Game
 		Assert.False(smoke.isPlaying);
 		Play("wait 3");
 		Assert.True(smoke.isPlaying);
+		Vector3 grass = Find("Herbes").transform.localEulerAngles;
+		Assert.True(grass.x != 0f);
+		Assert.Equal(30f, grass.y, 2);
 
 		bool[] Rays() => Enumerable.Range(1, 3).Select(i => Get<SpriteRenderer>("Niveau 1/Rayons " + i + "/Rayon").enabled).ToArray();
 		Assert.Equal(new[] { true, false, false }, Rays());

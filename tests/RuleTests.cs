@@ -76,7 +76,8 @@ public class RuleTests : Game
 
 	// WorldChoiceMenuController: world n + 1 unlocks once world n has no unplayed level (skipped ones count); of the
 	// worlds earned at once the highest is revealed and saved; a locked world shows the lock and no buttons; level
-	// buttons: the first unplayed one selected, later ones disabled, the first selected when none is left.
+	// buttons: the first unplayed one selected, later ones disabled, the first selected when none is left; a world earned
+	// past the menu's last scene is not revealed.
 	[Fact]
 	public void WorldUnlockAndLevelButtons()
 	{
@@ -105,6 +106,17 @@ public class RuleTests : Game
 		Assert.Equal("World 1", Get<Text>("WorldIndex").text);
 		Assert.Equal(new[] { true, true, true, true }, Enabled());
 		Assert.Equal(Find("Level1").transform.position, Find("Highlight").transform.position);
+
+		ES2.Save(new[] { true, true, false, false, false, false, false, false }, "save?tag=worldsUnlock");
+		Host.SceneLoader = name =>
+		{
+			Scenes.Build(name);
+			WorldChoiceMenuController menu = Get<WorldChoiceMenuController>("WorldChoice");
+			menu.sceneNames = menu.sceneNames.Take(3).ToArray();
+			menu.worldsImages = menu.worldsImages.Take(3).ToArray();
+		};
+		Play("load titre", "tap 500 400", "send Camera GotoChoicePosition", "wait 2.1");
+		Assert.Equal(new[] { true, true, false }, ES2.LoadArray<bool>("save?tag=worldsUnlock").Take(3));
 	}
 
 	// PersistenceManager, as the bonus menu shows it: a main world's two bonus worlds unlock once it has no unplayed
@@ -197,12 +209,13 @@ public class RuleTests : Game
 
 	// WaveController and WaveCollisionDetector: an outward wave counts each bell its outer ring meets (not an
 	// unfrozen reflector), the reflector turns it inward and each bell its inner ring leaves counts back down, ringing
-	// again; under the Exterior rule the wave starts outside, all items counted, and counts down inward. Each is won.
+	// again (bells are numbered among bells, a reflector listed before them); under the Exterior rule the wave starts
+	// outside, all items counted, and counts down inward. Each is won.
 	[Fact]
 	public void WaveRuns()
 	{
 		Assert.Equal(new[] { "0 out", "1 out", "2 out" }, Run(WorldManager.SpecialRules.None, Layout("12", (-1, 0, Cloche), (1, 0, Cloche))));
-		Assert.Equal(new[] { "0 out", "1 out", "1 in", "0 in" }, Run(WorldManager.SpecialRules.None, Layout("11", (-1, 0, Cloche), (1, 0, Reflecteur))));
+		Assert.Equal(new[] { "0 out", "1 out", "1 in", "0 in" }, Run(WorldManager.SpecialRules.None, Layout("11", (1, 0, Reflecteur), (-1, 0, Cloche))));
 		Assert.Equal(new[] { "0 out", "2 in", "1 in", "0 in" }, Run(WorldManager.SpecialRules.Exterior, Layout("21", (-1, 0, Cloche), (1, 0, Cloche))));
 	}
 
