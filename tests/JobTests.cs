@@ -1,4 +1,4 @@
-// One test per job of PLAN.md, played through the example host's scenes and the player's commands.
+// One test per job of the game, played through the example host's scenes and the player's commands.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -6,7 +6,7 @@ using Xunit;
 
 public class JobTests : Game
 {
-	// 1. Settings form: the furthest world selected when all are unlocked; choices saved and applied, the save reset, the
+	// Settings form: the furthest world selected when all are unlocked; choices saved and applied, the save reset, the
 	// form fades into "titre"; preselected next time.
 	[Fact]
 	public void SettingsForm()
@@ -32,7 +32,7 @@ public class JobTests : Game
 		Assert.Equal(5, QualitySettings.GetQualityLevel());
 	}
 
-	// 2. Title: the glide fades the title in; the glide with the title hidden, a tap skips to the menu; options and
+	// Title: the glide fades the title in; the glide with the title hidden, a tap skips to the menu; options and
 	// back; decorations; quit.
 	[Fact]
 	public void TitleScreen()
@@ -65,7 +65,7 @@ public class JobTests : Game
 		Assert.True(Host.QuitRequested);
 	}
 
-	// 3. World choice: world 1 revealed (music muted, unlock saved), level buttons from the save, swipes and the
+	// World choice: world 1 revealed (music muted, unlock saved), level buttons from the save, swipes and the
 	// lock, a level picked by dragging across the buttons, back to the menu and in again, start.
 	[Fact]
 	public void WorldChoice()
@@ -103,7 +103,7 @@ public class JobTests : Game
 		Assert.Equal(1, PlayerPrefs.GetInt("CurrentWorld"));
 	}
 
-	// 4. Bonus menu: locked, new and finished worlds; one picked fills and slides in its level buttons; a level picked;
+	// Bonus menu: locked, new and finished worlds; one picked fills and slides in its level buttons; a level picked;
 	// the choice kept when the menu is left and entered again; start marks it seen and opens its scene.
 	[Fact]
 	public void BonusMenu()
@@ -140,7 +140,7 @@ public class JobTests : Game
 		Assert.True(ES2.LoadArray<bool>("save?tag=bonusWorldsChecked")[1]);
 	}
 
-	// 5. A level: "Level 1", Fugue comes down, the pattern rings and its icons show, control; a click during the wave
+	// A level: "Level 1", Fugue comes down, the pattern rings and its icons show, control; a click during the wave
 	// cancels it ("level error"); tapping Fugue rings the bells in order: victory saved, "level win", on to level 2.
 	[Fact]
 	public void PlayLevel()
@@ -173,7 +173,7 @@ public class JobTests : Game
 		Assert.True(Traced("anim Modele state Landing2"));
 	}
 
-	// 6. Moving items: a drag shows the handle, its end on the hovered tile; the bell walks tile by tile round the fixed bell
+	// Moving items: a drag shows the handle, its end on the hovered tile; the bell walks tile by tile round the fixed bell
 	// and takes a tile the patrolling bell wants, which waits; a fixed bell keeps its tile; Fugue is dragged too.
 	[Fact]
 	public void MoveItems()
@@ -207,7 +207,7 @@ public class JobTests : Game
 		Assert.Equal(new Vector2(-3, -2), Tile("Niveau 1/Fugue"));
 	}
 
-	// 7. Item kinds on level 2: the clone conducts and its wave dies on the sourdine, a hit pauses the board briefly
+	// Item kinds on level 2: the clone conducts and its wave dies on the sourdine, a hit pauses the board briefly
 	// (not when the settings say no), the ice thaws, the statue sends its wave, the silencer mutes it, the
 	// reflector turns it back unmuted; the pattern is won.
 	[Fact]
@@ -250,7 +250,7 @@ public class JobTests : Game
 		Assert.True(Get<WaveController>("Niveau 2/Fugue/Onde").GetCurrentScale() > scale);
 	}
 
-	// 8. World rules. Blind: a quick click on a bell rings it. Exterior: the wave comes in from outside. Chords: two
+	// World rules. Blind: a quick click on a bell rings it. Exterior: the wave comes in from outside. Chords: two
 	// bells heard together. Simon (a bonus world): on one board, the next pattern follows the won one, the last one
 	// ends the world by flying away. Each first level is won.
 	[Fact]
@@ -296,7 +296,7 @@ public class JobTests : Game
 		Assert.True(Traced("anim Modele trigger Rise") && Traced("scene titre loaded"));
 	}
 
-	// 10. Camera: once the pattern has rung, the wheel zooms and a drag pans, across and up, within the level's first
+	// Camera: once the pattern has rung, the wheel zooms and a drag pans, across and up, within the level's first
 	// view; the wave locks them and eases the camera back.
 	[Fact]
 	public void CameraDuringPlay()
@@ -329,7 +329,7 @@ public class JobTests : Game
 		Assert.Equal(start, cam.transform.position);
 	}
 
-	// 11. Intro story: scrolling down moves both cameras, fades the first text in, drives the despair effect and
+	// Intro story: scrolling down moves both cameras, fades the first text in, drives the despair effect and
 	// starts the music; the moon keeps its depth; the bell button at the end opens world 1 from its intro.
 	[Fact]
 	public void IntroStory()
@@ -355,7 +355,7 @@ public class JobTests : Game
 		Assert.Equal("Level 0", Get<Text>("Texte niveau").text);
 	}
 
-	// 12. Ambience: Space switches the hour (ambient light, sun, only that hour's light rays, inactive at first), Keypad0
+	// Ambience: Space switches the hour (ambient light, sun, only that hour's light rays, inactive at first), Keypad0
 	// the street lamp; a star train crosses level 1, without smoke in the first of two tunnels; a gust sways the grass
 	// round its own turn; the planet at the scene's root spins; the pausable ambience stops while a hit pauses the board.
 	[Fact]
@@ -403,7 +403,7 @@ public class JobTests : Game
 		Assert.All(State().Zip(paused), p => Assert.NotEqual(p.First, p.Second));
 	}
 
-	// 13. Small components: a radio group keeps one button on; the UV offsetter moves the mesh's UVs into its pixel
+	// Small components: a radio group keeps one button on; the UV offsetter moves the mesh's UVs into its pixel
 	// rectangle and leaves; the silencer's orb gets its vertex colour; the cascade's render queue; the tk2d demo
 	// spins, stops and reloads the scene.
 	[Fact]
@@ -433,7 +433,7 @@ public class JobTests : Game
 		Assert.Equal(0f, Find("tk2dDemo").transform.eulerAngles.y);
 	}
 
-	// 9. Skip and world end: world 1's intro tapped through, level 1 skipped (saved 1); the tenth level skipped to the
+	// Skip and world end: world 1's intro tapped through, level 1 skipped (saved 1); the tenth level skipped to the
 	// conclusion and its tokens; a tap returns to the world choice, where world 2 is revealed and world 1's tenth
 	// level button starts that level; a bonus world's fifth level ends in the camera's fly-away and the bonus menu,
 	// where the world shows as finished; after world 8 a tap opens the credits.
