@@ -57,9 +57,9 @@ public class BellListEffectsController : MonoBehaviour
             }
         }
 
-        ParticleSystem go = (Instantiate(PSPrefab) as GameObject).GetComponent<ParticleSystem>();
-        go.transform.SetParent(this.transform);
-        objectsPool.Add(go);
-        return go.GetComponent<ParticleSystem>();
+        ParticleSystem newSystem = (Instantiate(PSPrefab) as GameObject).GetComponent<ParticleSystem>();
+        newSystem.transform.SetParent(this.transform);
+        objectsPool.Add(newSystem);
+        return newSystem;
     }
 }

@@ -105,7 +105,7 @@ public class BonusLevelButton : MonoBehaviour
 		{
 			lockIcon.gameObject.SetActive(false);
 
-			worldIcon.color = new Color(255.0f / 255.0f, 255.0f / 255.0f, 255.0f / 255.0f, 255.0f / 255.0f);
+			worldIcon.color = Color.white;
 		}
 
 		// Toggle finished icon

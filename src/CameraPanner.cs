@@ -57,10 +57,10 @@ public class CameraPanner : MonoBehaviour
 						float fDPI = 160;
 						if (Screen.dpi != 0)
 						{
-							fDPI = (float) Screen.dpi;
+							fDPI = Screen.dpi;
 						}
 
-						float fOrthographicSize = (float) camera.orthographicSize;
+						float fOrthographicSize = camera.orthographicSize;
 						// Drag is scaled by orthographic size over DPI so panning follows the
 						// finger at any zoom; e.g. a 100 px drag at size 10 and 160 dpi moves
 						// 100*0.33*10/160 ≈ 2.06 units, opposite to the drag.

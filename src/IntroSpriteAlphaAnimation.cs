@@ -1,16 +1,11 @@
-using System;
 using UnityEngine;
 
 public class IntroSpriteAlphaAnimation : MonoBehaviour
 {
-	public IntroSpriteAlphaAnimation()
-	{
-	}
-
 	private void Start()
 	{
 		this.spriteRenderer = base.GetComponent<SpriteRenderer>();
-		this.speed *= UnityEngine.Random.Range(0.8f, 2f);
+		this.speed *= Random.Range(0.8f, 2f);
 	}
 
 	private void Update()

@@ -2,10 +2,6 @@ using UnityEngine;
 
 public class IntroSpriteRotationAnimation : MonoBehaviour
 {
-	public IntroSpriteRotationAnimation()
-	{
-	}
-
 	private void Start()
 	{
 		this.transform = base.GetComponent<Transform>();
@@ -14,12 +10,12 @@ public class IntroSpriteRotationAnimation : MonoBehaviour
 
 	private void Update()
 	{
-		this.currentAngles.z = this.currentAngles.z + this.speed * Time.deltaTime;
+		this.currentAngles.z += this.speed * Time.deltaTime;
 		// Subtracts 360 once per frame, e.g. 359.5 plus 1.0 becomes 0.5; the angle only wraps
 		// upward.
 		if (this.currentAngles.z > 360f)
 		{
-			this.currentAngles.z = this.currentAngles.z - 360f;
+			this.currentAngles.z -= 360f;
 		}
 		this.transform.localEulerAngles = this.currentAngles;
 	}

@@ -1,19 +1,14 @@
-using System;
 using UnityEngine;
 
 public class LampionController : MonoBehaviour, IPausable
 {
-	public LampionController()
-	{
-	}
-
 	private void Start()
 	{
 		// Needs PauseManager.instance to be set.
 		this.RegisterToPauseManager();
-		this.amplitude.x = UnityEngine.Random.Range(2f, 8f);
-		this.amplitude.z = UnityEngine.Random.Range(2f, 8f);
-		this.offset = UnityEngine.Random.Range(0f, 10f);
+		this.amplitude.x = Random.Range(2f, 8f);
+		this.amplitude.z = Random.Range(2f, 8f);
+		this.offset = Random.Range(0f, 10f);
 		this.currentEulerAngles = base.transform.eulerAngles;
 	}
 

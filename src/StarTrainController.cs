@@ -49,7 +49,7 @@ public class StarTrainController : MonoBehaviour, IPausable
         if(!isPaused)
         {
             //On relance la courbe une fois arrivée à 1
-            t = t > 1 ? t -= 1 : t;
+            t = t > 1 ? t - 1 : t;
             t += Time.deltaTime * speed;
 
             //On applique l'angle calculé par rapport à la courbe
