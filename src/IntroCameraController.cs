@@ -47,10 +47,10 @@ public class IntroCameraController : MonoBehaviour
 
 	void OnResolutionChanges( float currentDistance)
 	{
-		float r_fovWidth = 300f;
+		float fovWidth = 300f;
 		// Keeps the visible width at 300 units at the background distance whatever the aspect
 		// ratio: fov = 2·atan(150 / ratio / 973).
-		camera.fieldOfView = 2.0f * Mathf.Atan( r_fovWidth / screenRatio * 0.5f / currentDistance ) * Mathf.Rad2Deg;
+		camera.fieldOfView = 2.0f * Mathf.Atan( fovWidth / screenRatio * 0.5f / currentDistance ) * Mathf.Rad2Deg;
 		ScrollController.instance.UpdateScrollHeight();
 		OverlayController.instance.PlanUpdateSize();
 	}

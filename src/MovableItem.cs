@@ -97,12 +97,12 @@ public class MovableItem : MonoBehaviour, IPausable
 				cursorWorldPosition = Camera.main.ScreenToWorldPoint (cursorWorldPosition);
 
 				cursorDistance = GetCursorDistance();
-				// This local hides the field of the same name. It is the world point under the
-				// grab pixel, shifted by how far the item has moved since the grab.
-				Vector3 itemScreenPosition = 
+				// The world point under the grab pixel, shifted by how far the item has moved since
+				// the grab.
+				Vector3 grabWorldPosition = 
 					Camera.main.ScreenToWorldPoint(this.itemScreenPosition) + 
 						(this.transform.position - initialItemPosition);
-				DragHandleController.instance.SetHandlePositions(itemScreenPosition, cursorWorldPosition);
+				DragHandleController.instance.SetHandlePositions(grabWorldPosition, cursorWorldPosition);
 			}
 
 			// The drag must pass the margin once before pathing starts. canMove then stays true
@@ -221,10 +221,10 @@ public class MovableItem : MonoBehaviour, IPausable
 		itemScreenPosition = Camera.main.WorldToScreenPoint (transform.position);
 		Vector3 itemWorldScreenPosition = new Vector3(itemScreenPosition.x, itemScreenPosition.y, 0f);
 
-		float rise = cursorScreenPosition.x - itemWorldScreenPosition.x;
-		float run = cursorScreenPosition.y - itemWorldScreenPosition.y;
+		float run = cursorScreenPosition.x - itemWorldScreenPosition.x;
+		float rise = cursorScreenPosition.y - itemWorldScreenPosition.y;
 
-		return Mathf.Atan2 (run, rise) * Mathf.Rad2Deg;
+		return Mathf.Atan2 (rise, run) * Mathf.Rad2Deg;
 	}
 
 	void CheckItemMovement()
@@ -271,7 +271,7 @@ public class MovableItem : MonoBehaviour, IPausable
 		}
 
 		int deltaX = 0;
-		int deltaY = 0;
+		int deltaZ = 0;
 
 		// Up/down move along x and left/right along z, with left = +z. This must match
 		// UpdateSurfaceBlock and Pathfinder.GetMovementDirection.
@@ -279,18 +279,18 @@ public class MovableItem : MonoBehaviour, IPausable
 		{
 			case Direction.up:		deltaX = 1;		isMovingDiagonal = false;		break;
 			case Direction.down:	deltaX = -1;	isMovingDiagonal = false;		break;
-			case Direction.left:	deltaY = 1;		isMovingDiagonal = false;		break;
-			case Direction.right:	deltaY = -1;	isMovingDiagonal = false;		break;
+			case Direction.left:	deltaZ = 1;		isMovingDiagonal = false;		break;
+			case Direction.right:	deltaZ = -1;	isMovingDiagonal = false;		break;
 
-			case Direction.upleft:		deltaX = 1;		deltaY = 1;		isMovingDiagonal = true;	break;
-			case Direction.upright:		deltaX = 1;		deltaY = -1;	isMovingDiagonal = true;	break;
-			case Direction.downleft:	deltaX = -1;	deltaY = 1;		isMovingDiagonal = true;	break;
-			case Direction.downright:	deltaX = -1;	deltaY = -1;	isMovingDiagonal = true;	break;
+			case Direction.upleft:		deltaX = 1;		deltaZ = 1;		isMovingDiagonal = true;	break;
+			case Direction.upright:		deltaX = 1;		deltaZ = -1;	isMovingDiagonal = true;	break;
+			case Direction.downleft:	deltaX = -1;	deltaZ = 1;		isMovingDiagonal = true;	break;
+			case Direction.downright:	deltaX = -1;	deltaZ = -1;	isMovingDiagonal = true;	break;
 		}
 
 		if (TerrainManager.instance.MoveInCell (gameObject,
 		                                        CustomMath.RoundToTile(parentObject.transform.position.x + deltaX),
-		                                        CustomMath.RoundToTile(parentObject.transform.position.z + deltaY)))
+		                                        CustomMath.RoundToTile(parentObject.transform.position.z + deltaZ)))
 		{
 			// The target cell is claimed by MoveInCell before the cell being left is cleared.
 			TerrainManager.instance.SetCell (null,
@@ -298,7 +298,7 @@ public class MovableItem : MonoBehaviour, IPausable
 			                                 CustomMath.RoundToTile(parentObject.transform.position.z));
 
 			this.oldPos = parentObject.localPosition;
-			this.newPos = this.oldPos + new Vector3 (deltaX, 0, deltaY);
+			this.newPos = this.oldPos + new Vector3 (deltaX, 0, deltaZ);
 			// Must run before the parent moves, because it derives the target cell from the
 			// current position.
 			UpdateSurfaceBlock (nextDirection, gameObject);
@@ -311,8 +311,7 @@ public class MovableItem : MonoBehaviour, IPausable
 			// The recomputed path may be null. The item then stays put until the hovered tile
 			// changes.
 			TerrainManager.instance.ObstacleMet();
-			Path newPath = TerrainManager.instance.GetNewPath(TerrainManager.instance.GetCell(gameObject), destinationCell);
-			currentPath = newPath;
+			currentPath = TerrainManager.instance.GetNewPath(TerrainManager.instance.GetCell(gameObject), destinationCell);
 		}
 	}
 

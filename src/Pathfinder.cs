@@ -75,14 +75,14 @@ public class Pathfinder
 
 				// Compute score for this node
 				float movementScore = ComputeCellPathGScore(tc);
-				float estimatedTotalMovementScore = ComputeCellPathHScore(tc);
+				float estimatedRemainingMovementScore = ComputeCellPathHScore(tc);
 
 				// A* path finding
-				if(tc.pathScore != null && movementScore + estimatedTotalMovementScore >= tc.pathScore)
+				if(tc.pathScore != null && movementScore + estimatedRemainingMovementScore >= tc.pathScore)
 					continue;
 				
 				// This path is better than the previous one.  Save it!!
-				tc.pathScore = movementScore + estimatedTotalMovementScore;
+				tc.pathScore = movementScore + estimatedRemainingMovementScore;
 				tc.moveScore = movementScore;
 				tc.parentCell = this.currentCell;
 			}

@@ -20,7 +20,7 @@ public class SplashManager : MonoBehaviour
 	private bool fadeCanvas;
 	private float currentCanvasAlpha = 1.0f;
 
-	private bool setFlag;
+	private bool radioButtonsSet;
 
 	private int languageIndex;
 	private int qualityIndex;
@@ -83,12 +83,12 @@ public class SplashManager : MonoBehaviour
 	void Update()
 	{
 		// Radio selections are pushed once, on the first frame rather than in Start.
-		if (!setFlag)
+		if (!radioButtonsSet)
 		{
 			languageButtons.SetCurrentIndex(languageIndex);
 			qualityButtons.SetCurrentIndex(qualityIndex);
 
-			setFlag = true;
+			radioButtonsSet = true;
 		}
 
 		if (fadeCanvas)
@@ -146,23 +146,23 @@ public class SplashManager : MonoBehaviour
 
 	public void ChangeQuality(int index)
 	{
-		int qualityIndex;
+		int qualityLevel;
 
 		// Index 0, 1 and anything else map to levels 3, 4 and 5.
 		if (index == 0)
 		{
-			qualityIndex = 3;
+			qualityLevel = 3;
 		}
 		else if (index == 1)
 		{
-			qualityIndex = 4;
+			qualityLevel = 4;
 		}
 		else
 		{
-			qualityIndex = 5;
+			qualityLevel = 5;
 		}
 		
-		QualitySettings.SetQualityLevel(qualityIndex, true);
+		QualitySettings.SetQualityLevel(qualityLevel, true);
 	}
 }
 

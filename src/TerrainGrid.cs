@@ -187,32 +187,31 @@ public class TerrainGrid {
 	{					
 		List<TerrainCell> adjacentCells = new List<TerrainCell>();
 
-		// The names are left as they stand; these are the four axis neighbours at x+1, x-1, z+1
-		// and z-1.
-		TerrainCell upLeft = GetCell (CustomMath.RoundToTile (tc.position.x + 1), CustomMath.RoundToTile (tc.position.z));
-		adjacentCells.Add (upLeft);
-		TerrainCell upRight = GetCell (CustomMath.RoundToTile (tc.position.x - 1), CustomMath.RoundToTile (tc.position.z));
-		adjacentCells.Add (upRight);
-		TerrainCell downLeft = GetCell (CustomMath.RoundToTile (tc.position.x), CustomMath.RoundToTile (tc.position.z + 1));
-		adjacentCells.Add (downLeft);
-		TerrainCell downRight = GetCell (CustomMath.RoundToTile (tc.position.x), CustomMath.RoundToTile (tc.position.z - 1));
-		adjacentCells.Add (downRight);
+		// The four axis neighbours: up x+1, down x-1, left z+1, right z-1.
+		TerrainCell up = GetCell (CustomMath.RoundToTile (tc.position.x + 1), CustomMath.RoundToTile (tc.position.z));
+		adjacentCells.Add (up);
+		TerrainCell down = GetCell (CustomMath.RoundToTile (tc.position.x - 1), CustomMath.RoundToTile (tc.position.z));
+		adjacentCells.Add (down);
+		TerrainCell left = GetCell (CustomMath.RoundToTile (tc.position.x), CustomMath.RoundToTile (tc.position.z + 1));
+		adjacentCells.Add (left);
+		TerrainCell right = GetCell (CustomMath.RoundToTile (tc.position.x), CustomMath.RoundToTile (tc.position.z - 1));
+		adjacentCells.Add (right);
 		
 		// Ajout des mouvements diagonaux
 		// On ajoute le mouvement diagonal SSI les deux cases sur les axes existent
-		if (upLeft != null && downLeft != null)
+		if (up != null && left != null)
 		{
 			adjacentCells.Add (GetCell (CustomMath.RoundToTile (tc.position.x + 1), CustomMath.RoundToTile (tc.position.z + 1)));
 		}
-		if (upLeft != null && downRight != null)
+		if (up != null && right != null)
 		{
 			adjacentCells.Add (GetCell (CustomMath.RoundToTile (tc.position.x + 1), CustomMath.RoundToTile (tc.position.z - 1)));
 		}
-		if (upRight != null && downLeft != null)
+		if (down != null && left != null)
 		{
 			adjacentCells.Add (GetCell (CustomMath.RoundToTile (tc.position.x - 1), CustomMath.RoundToTile (tc.position.z + 1)));
 		}
-		if (upRight != null && downRight != null)
+		if (down != null && right != null)
 		{
 			adjacentCells.Add (GetCell (CustomMath.RoundToTile (tc.position.x - 1), CustomMath.RoundToTile (tc.position.z - 1)));
 		}

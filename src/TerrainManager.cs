@@ -190,14 +190,14 @@ public class TerrainManager : MonoBehaviour
 	{
 		pathfinder.SetTerrainGrid(levelGrids [WorldManager.instance.currentLevel]);
 
-		TerrainCell actualSendCellForMove = null;
+		TerrainCell actualEndCellForMove = null;
 		// When the pathfinder hands back a substitute end cell, the route is computed a second
 		// time toward that cell.
-		Path newPath = pathfinder.ComputePath (startCell, endCell, out actualSendCellForMove);
+		Path newPath = pathfinder.ComputePath (startCell, endCell, out actualEndCellForMove);
 
-		if(actualSendCellForMove != null)
+		if(actualEndCellForMove != null)
 		{
-			newPath = pathfinder.ComputePath(startCell, actualSendCellForMove, out actualSendCellForMove);
+			newPath = pathfinder.ComputePath(startCell, actualEndCellForMove, out actualEndCellForMove);
 		}
 
 		return newPath;

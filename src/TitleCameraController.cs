@@ -405,8 +405,8 @@ public class TitleCameraController : MonoBehaviour {
 		GetComponent<Camera>().fieldOfView = 2 * Mathf.Atan(targetSize / screenRatio * 0.5f / currentDistance) * Mathf.Rad2Deg;
 	}
 
-	public void SetWorldChoiceMenuController(WorldChoiceMenuController o) {
-		worldChoiceMenuController = o;
+	public void SetWorldChoiceMenuController(WorldChoiceMenuController controller) {
+		worldChoiceMenuController = controller;
 	}
 
 	public void QuitApp() {

@@ -7,7 +7,7 @@ public class WindTarget : MonoBehaviour
 	float time = 0;
 	Vector3 force;
 	//Si l'animation est en cours
-	bool enabled;
+	bool isAnimating;
 
 	//Dans le cas contraire
 	Vector3 originalRotation;
@@ -30,7 +30,7 @@ public class WindTarget : MonoBehaviour
 	void Update ()
 	{
 		//Si le rigidbody est présent
-		if(enabled)
+		if(isAnimating)
 		{
 			// Objects with a rigidbody receive a force pulse. Others sway through rotation.
 			if(rigidbody)
@@ -55,7 +55,7 @@ public class WindTarget : MonoBehaviour
 	//Méthode de réception de l'évènement
 	public void Launch(Vector3 f)
 	{
-		enabled = true;
+		isAnimating = true;
 		
 		//Si le rigidbody est présent
 		if(rigidbody)
@@ -81,7 +81,7 @@ public class WindTarget : MonoBehaviour
 		if(time >= 2)
 		{
 			time = 0;
-			enabled = false;
+			isAnimating = false;
 		}
 		else if(time < 1)
 		{

@@ -59,7 +59,7 @@ public class WorldManager : MonoBehaviour
 	Vector3 cameraInitialEulerAngles;
 	Vector3 cameraCurrentEulerAngles;
 
-	float camTmp;
+	float cameraSwingYaw;
 	bool currentLevelStarted;
 	bool initialLevelEnabled;
 	bool conclusionLaunched;
@@ -68,7 +68,7 @@ public class WorldManager : MonoBehaviour
 	float cameraAngularAmplitude = 4f;
 
 	Timer conclusionTimer;
-	double conlusionDelay = 2.2;
+	double conclusionDelay = 2.2;
 
 	bool EndWorld;
 
@@ -238,7 +238,7 @@ public class WorldManager : MonoBehaviour
 			}
 		}
 
-		if ( conclusionLaunched && conclusionTimer.GetElapsedTimeSecs() > conlusionDelay )
+		if ( conclusionLaunched && conclusionTimer.GetElapsedTimeSecs() > conclusionDelay )
 		{
 			conclusionTokensManager.SetTokens( mainWorldsSave, PlayerPrefs.GetInt( "CurrentWorld" ) );
 			conclusionAnimator.SetTrigger( "Start" );
@@ -257,15 +257,15 @@ public class WorldManager : MonoBehaviour
 		cameraMoveTime += cameraSpeed * Time.deltaTime;
 		cameraTransform.localPosition = Vector3.Lerp( startCameraPosition, targetCameraPosition, Mathf.SmoothStep( 0, 1, cameraMoveTime ) );
 
-		// The yaw swings out to camTmp over the first half and back over the second half, so the
+		// The yaw swings out to cameraSwingYaw over the first half and back over the second half, so the
 		// camera ends at its initial angle.
 		if ( cameraMoveTime <= 0.5 )
 		{
-			cameraCurrentEulerAngles.y = Mathf.Lerp( cameraInitialEulerAngles.y, camTmp, Mathf.SmoothStep( 0, 1, cameraMoveTime * 2 ) );
+			cameraCurrentEulerAngles.y = Mathf.Lerp( cameraInitialEulerAngles.y, cameraSwingYaw, Mathf.SmoothStep( 0, 1, cameraMoveTime * 2 ) );
 		}
 		else
 		{
-			cameraCurrentEulerAngles.y = Mathf.Lerp( camTmp, cameraInitialEulerAngles.y, Mathf.SmoothStep( 0, 1, ( cameraMoveTime - 0.5f ) * 2 ) );
+			cameraCurrentEulerAngles.y = Mathf.Lerp( cameraSwingYaw, cameraInitialEulerAngles.y, Mathf.SmoothStep( 0, 1, ( cameraMoveTime - 0.5f ) * 2 ) );
 		}
 
 		cameraTransform.localEulerAngles = cameraCurrentEulerAngles;
@@ -342,14 +342,14 @@ public class WorldManager : MonoBehaviour
 			if ( specialRules != SpecialRules.Simon )
 			{
 				// Determines in which way the camera will spin during the camera move
-				camTmp = Vector3.Project( startCameraPosition, new Vector3( 1, 0, -1 ) ).x <= ( Vector3.Project( targetCameraPosition, new Vector3( 1, 0, -1 ) ).x ) ? ( cameraInitialEulerAngles.y - cameraAngularAmplitude ) : ( cameraInitialEulerAngles.y + cameraAngularAmplitude );
+				cameraSwingYaw = Vector3.Project( startCameraPosition, new Vector3( 1, 0, -1 ) ).x <= ( Vector3.Project( targetCameraPosition, new Vector3( 1, 0, -1 ) ).x ) ? ( cameraInitialEulerAngles.y - cameraAngularAmplitude ) : ( cameraInitialEulerAngles.y + cameraAngularAmplitude );
 
 				cameraMoveTime = 0f;
 				EnableLevel( currentLevel );
 			}
 			else
 			{
-				camTmp = cameraInitialEulerAngles.y;
+				cameraSwingYaw = cameraInitialEulerAngles.y;
 				// Simon levels share one level object, so there is no yaw swing and only the last
 				// quarter of the move runs, which reaches the 0.9 level start right away.
 				cameraMoveTime = 0.75f;
